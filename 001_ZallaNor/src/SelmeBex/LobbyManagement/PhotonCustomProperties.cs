@@ -1,0 +1,12 @@
+using Photon;
+using UnityEngine;
+
+using SelmeBex.LoginController;
+
+namespace SelmeBex.LobbyManagement
+{
+    public class PhotonCustomProperties : MonoBehaviour
+    {
+       
+    }
+}
