@@ -141,31 +141,31 @@ public class GetCoinsController : MonoBehaviour {
 						string curTypeName = System.String.Empty;
 						switch (UnityAdvertisingController.currentStuffType) {
 						case UnityAdvertisingController.GetStuffType.bombs:
-								WeponsAndFeaturesController.setAddAchieveValue (100, WeponsAndFeaturesController.RequestValueType.bomb, ref tmpAchieve);
+								WeponsAndFeaturesController.setAddAchieveValue (100, WeponsAndFeaturesController.RequestValueType.Bomb, out tmpAchieve);
 								curTypeName = "炸弹";
 								break;		
 						case UnityAdvertisingController.GetStuffType.bullets:
-								WeponsAndFeaturesController.setAddAchieveValue (500, WeponsAndFeaturesController.RequestValueType.bullets, ref tmpAchieve);
+								WeponsAndFeaturesController.setAddAchieveValue (500, WeponsAndFeaturesController.RequestValueType.Bullets, out tmpAchieve);
 								curTypeName = "子弹";
 								break;
 						case UnityAdvertisingController.GetStuffType.missile:
-								WeponsAndFeaturesController.setAddAchieveValue (100, WeponsAndFeaturesController.RequestValueType.rocket, ref tmpAchieve);
+								WeponsAndFeaturesController.setAddAchieveValue (100, WeponsAndFeaturesController.RequestValueType.Missile, out tmpAchieve);
 								curTypeName = "导弹";
 								break;
 						case UnityAdvertisingController.GetStuffType.missileHeat:
-								WeponsAndFeaturesController.setAddAchieveValue (100, WeponsAndFeaturesController.RequestValueType.guidedRocket, ref tmpAchieve);
+								WeponsAndFeaturesController.setAddAchieveValue (100, WeponsAndFeaturesController.RequestValueType.MissileHeat, out tmpAchieve);
 								curTypeName = "热搜索导弹";
 								break;
 						case UnityAdvertisingController.GetStuffType.fuel:
-								WeponsAndFeaturesController.setAddFuel (200f, ref tmpFuel);
+								WeponsAndFeaturesController.setAddFuel (200f, out tmpFuel);
 								curTypeName = "燃料";
 								break;
 						case UnityAdvertisingController.GetStuffType.missileAntiSoldier:
-								WeponsAndFeaturesController.setAddAchieveValue (100, WeponsAndFeaturesController.RequestValueType.missileAntiSoldier, ref tmpAchieve);
+								WeponsAndFeaturesController.setAddAchieveValue (100, WeponsAndFeaturesController.RequestValueType.MissileAntiSoldier, out tmpAchieve);
 								curTypeName = "反士兵导弹";
 								break;
 						case UnityAdvertisingController.GetStuffType.missileClusterBomb:
-								WeponsAndFeaturesController.setAddAchieveValue (100, WeponsAndFeaturesController.RequestValueType.missileClusterBomb, ref tmpAchieve);
+								WeponsAndFeaturesController.setAddAchieveValue (100, WeponsAndFeaturesController.RequestValueType.MissileClusterBombs, out tmpAchieve);
 								curTypeName = "集束炸弹";
 								break;
 						}

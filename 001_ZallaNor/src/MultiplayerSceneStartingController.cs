@@ -1,4 +1,3 @@
-using ExitGames.Client.Photon.LoadBalancing;
 
 using PlayerPrefs = UnityEngine.PlayerPrefs;
 

@@ -30,7 +30,7 @@ namespace ZallaNor
         void Start ()
 		{
 
-            avaiableBombs = WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.Bombs);
+            avaiableBombs = WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.Bomb);
 
             GameObject hudButtonShootBomb = GameObject.Find("ButtonShootBombOnHud");
             if (hudButtonShootBomb)
@@ -44,11 +44,10 @@ namespace ZallaNor
 		
 		void Update ()
 		{
-			// The keyboard path does not check or lower avaiableBombs; only the HUD button spends
-			// stock.
+			// The keyboard path spends stock as the HUD button does.
 			if (Input.GetKeyDown ("x") && canShoot && isLaucherActive && bombFired==false) 
 			{
-			StartCoroutine (GunFire ());
+			MUI_Bomb ();
 			}
 		}
 	
@@ -96,7 +95,7 @@ namespace ZallaNor
                 
                     int achieveValue = 0;
                     // The HUD shows the value reported back by the store, not the local counter.
-                    WeponsAndFeaturesController.setRemoveAchieveValue(1, WeponsAndFeaturesController.RequestValueType.Bombs, ref achieveValue);
+                    WeponsAndFeaturesController.setRemoveAchieveValue(1, WeponsAndFeaturesController.RequestValueType.Bomb, out achieveValue);
                     TextOnButton_ShootBombs.text = achieveValue.ToString();
                 }
 

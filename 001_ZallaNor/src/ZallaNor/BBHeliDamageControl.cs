@@ -72,7 +72,7 @@ public class BBHeliDamageControl : MonoBehaviour {
 		if(shieldCountDown < 0) {
 			CancelInvoke("shieldCountDownController");
 			ButtonShield.interactable = true;
-			ButtonShield.gameObject.GetComponent<BBUIButtonMessageForUUI>().enabled = true;
+			ButtonShield.gameObject.GetComponent<SelmeBex.GameManagement.GallaDexSendMessage>().enabled = true;
 			shieldCountDown = 10;
 			shieldGo.SetActive(false);
 			isShieldOn = false;
@@ -107,7 +107,7 @@ public class BBHeliDamageControl : MonoBehaviour {
 		} else {
 			if(AvaiableUseShild < 1) {
 				ButtonShield.interactable = false;
-				ButtonShield.gameObject.GetComponent<BBUIButtonMessageForUUI>().enabled = false;
+				ButtonShield.gameObject.GetComponent<SelmeBex.GameManagement.GallaDexSendMessage>().enabled = false;
 				return;
 			}
 			_go.transform.Find("ImageAvaiableShield").GetComponent<Image>().enabled = true;
@@ -116,7 +116,7 @@ public class BBHeliDamageControl : MonoBehaviour {
 			shieldGo.SetActive(true);
 			isShieldOn = true;
 			ButtonShield.interactable = false;
-			ButtonShield.gameObject.GetComponent<BBUIButtonMessageForUUI>().enabled = false;
+			ButtonShield.gameObject.GetComponent<SelmeBex.GameManagement.GallaDexSendMessage>().enabled = false;
 			// First tick after one second; the matching CancelInvoke is in
 			// shieldCountDownController.
 			InvokeRepeating("shieldCountDownController", 1f, 1f);

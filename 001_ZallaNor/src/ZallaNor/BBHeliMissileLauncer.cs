@@ -54,7 +54,7 @@ public class BBHeliMissileLauncer : MonoBehaviour {
 		
 		// Stocks come from WeponsAndFeaturesController; a HUD label is looked up only when its
 		// button exists in the scene.
-		avaiableMissile = WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.AvaiableMissile);
+		avaiableMissile = WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.Missile);
 		GameObject om = GameObject.Find("ButtonShootMissileOnHud");
 		if(om) {
 			TextOnButton_ShootMissile = om.transform.Find("Text").GetComponent<Text>();
@@ -62,7 +62,7 @@ public class BBHeliMissileLauncer : MonoBehaviour {
 		}
 		
 		
-		avaiableMissileHeat = WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.AvaiableMissileHeat);
+		avaiableMissileHeat = WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.MissileHeat);
 		om = GameObject.Find("ButtonShootMissileHeatOnHud");
 		if(om) {
 			TextOnButton_ShootMissileHeat = om.transform.Find("Text").GetComponent<Text>();
@@ -70,7 +70,7 @@ public class BBHeliMissileLauncer : MonoBehaviour {
 		}
 		
 		
-		avaiableMissileAntiSoldier = WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.AvaiableMissileAntiSoldier);
+		avaiableMissileAntiSoldier = WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.MissileAntiSoldier);
 		om = GameObject.Find("ButtonShootMissileAntiSoldierOnHud");
 		if(om) {
 			TextOnButton_ShootMissileAntiSoldier = om.transform.Find("Text").GetComponent<Text>();
@@ -78,7 +78,7 @@ public class BBHeliMissileLauncer : MonoBehaviour {
 		}
 		
 		
-		avaiableMissileClusterBombs = WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.AvaiableMissileClusterBombs);
+		avaiableMissileClusterBombs = WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.MissileClusterBombs);
 		om = GameObject.Find("ButtonShootClusterBombOnHud");
 		if(om) {
 			TextOnButton_ShootMissileClusterBombs = om.transform.Find("Text").GetComponent<Text>();
@@ -265,7 +265,7 @@ public class BBHeliMissileLauncer : MonoBehaviour {
 					GetComponent<AudioSource>().PlayOneShot (missileSound, 1/GetComponent<AudioSource>().volume);
 					avaiableMissileHeat--;
 					int a = 0;
-					WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.AvaiableMissileHeat, ref a);
+					WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.MissileHeat, out a);
 					// The label shows the stored count returned through a, not the local field.
 					TextOnButton_ShootMissileHeat.text = a.ToString();
 				} else {
@@ -283,7 +283,7 @@ public class BBHeliMissileLauncer : MonoBehaviour {
 				
 				avaiableMissile--;
 				int a = 0;
-				WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.AvaiableMissile, ref a);
+				WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.Missile, out a);
 				TextOnButton_ShootMissile.text = a.ToString();
 			
 			}

@@ -54,7 +54,7 @@ public class BBHeliWeapons : MonoBehaviour {
 	void Start() {
 		emitterParticle.Stop();
 		
-		avaiableBullets = WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.AvaiableBullets);
+		avaiableBullets = WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.Bullets);
 		GameObject om = GameObject.Find("Button_ShootBullet_OnHUD");
 		if(om) {
 			TextOnButton_ShootBullet = om.transform.Find("Text").GetComponent<Text>();
@@ -75,7 +75,7 @@ public class BBHeliWeapons : MonoBehaviour {
 					
 					avaiableBullets--;
 					int rv = 0;
-					WeponsAndFeaturesController.setRemoveAchieveValue(1, WeponsAndFeaturesController.RequestValueType.AvaiableBullets, ref rv);
+					WeponsAndFeaturesController.setRemoveAchieveValue(1, WeponsAndFeaturesController.RequestValueType.Bullets, out rv);
 					if(TextOnButton_ShootBullet) {
 						TextOnButton_ShootBullet.text = rv.ToString();
 					}

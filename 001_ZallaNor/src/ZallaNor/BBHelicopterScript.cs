@@ -127,8 +127,8 @@ namespace ZallaNor {
 
         Button ButtonLanding;
         Button ButtonTakeOff;
-        public BBUIButtonMessageForUUI messButtonLanding;
-        BBUIButtonMessageForUUI messButtonTakeOff;
+        public SelmeBex.GameManagement.GallaDexSendMessage messButtonLanding;
+        SelmeBex.GameManagement.GallaDexSendMessage messButtonTakeOff;
 
 
 
@@ -949,7 +949,7 @@ namespace ZallaNor {
 
                 ButtonLanding = landing.GetComponent<Button>();
                 ButtonLanding.interactable = false;
-                messButtonLanding = landing.GetComponent<BBUIButtonMessageForUUI>();
+                messButtonLanding = landing.GetComponent<SelmeBex.GameManagement.GallaDexSendMessage>();
 
 
             }
@@ -960,7 +960,7 @@ namespace ZallaNor {
                 ButtonTakeOff = landing.GetComponent<Button>();
                 ButtonTakeOff.interactable = true;
 
-                messButtonTakeOff = landing.GetComponent<BBUIButtonMessageForUUI>();
+                messButtonTakeOff = landing.GetComponent<SelmeBex.GameManagement.GallaDexSendMessage>();
 
 
             }

@@ -156,25 +156,25 @@ namespace ZallaNor {
 				case UnityAdvertisingController.GetStuffType.bombs:
 					// costMoney receives the resulting count, which is later shown on the HUD
 					// button.
-					WeponsAndFeaturesController.setAddAchieveValue (100, WeponsAndFeaturesController.RequestValueType.bombsAvaible, ref costMoney);
+					WeponsAndFeaturesController.setAddAchieveValue (100, WeponsAndFeaturesController.RequestValueType.Bomb, out costMoney);
 					break;
 				case UnityAdvertisingController.GetStuffType.bullets:
-					WeponsAndFeaturesController.setAddAchieveValue(500, WeponsAndFeaturesController.RequestValueType.bulletAvaible, ref costMoney);
+					WeponsAndFeaturesController.setAddAchieveValue(500, WeponsAndFeaturesController.RequestValueType.Bullets, out costMoney);
 					break;
 				case UnityAdvertisingController.GetStuffType.missile:
-					WeponsAndFeaturesController.setAddAchieveValue (100, WeponsAndFeaturesController.RequestValueType.missileAvaible, ref costMoney);
+					WeponsAndFeaturesController.setAddAchieveValue (100, WeponsAndFeaturesController.RequestValueType.Missile, out costMoney);
 					break;
 				case UnityAdvertisingController.GetStuffType.missileHeat:
-					WeponsAndFeaturesController.setAddAchieveValue (100, WeponsAndFeaturesController.RequestValueType.missileHeatAvaible, ref costMoney);
+					WeponsAndFeaturesController.setAddAchieveValue (100, WeponsAndFeaturesController.RequestValueType.MissileHeat, out costMoney);
 					break;
 				case UnityAdvertisingController.GetStuffType.fuel:
-					WeponsAndFeaturesController.setAddFuel (200F, ref consumedFuel);
+					WeponsAndFeaturesController.setAddFuel (200F, out consumedFuel);
 					break;
 				case UnityAdvertisingController.GetStuffType.missileAntiSoldier:
-					WeponsAndFeaturesController.setAddAchieveValue(100, WeponsAndFeaturesController.RequestValueType.antiSoldierAbaible, ref costMoney);
+					WeponsAndFeaturesController.setAddAchieveValue(100, WeponsAndFeaturesController.RequestValueType.MissileAntiSoldier, out costMoney);
 					break;
 				case UnityAdvertisingController.GetStuffType.missileClusterBomb:
-					WeponsAndFeaturesController.setAddAchieveValue(100, WeponsAndFeaturesController.RequestValueType.clusterBombAvaible, ref costMoney);
+					WeponsAndFeaturesController.setAddAchieveValue(100, WeponsAndFeaturesController.RequestValueType.MissileClusterBombs, out costMoney);
 					break;
 				}
 

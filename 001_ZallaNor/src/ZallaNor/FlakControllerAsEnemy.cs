@@ -197,7 +197,7 @@ namespace ZallaNor
             for (int i = 0; i < shootDataContainer.Length; i++)
             {
                 //if randomFactorBetwenTimedShootOrNot istrue then destroy at x seconds orr at first impact
-                shootDataContainer[i].shootType = factorcheck? BulletController.ShootType.TimedDestroyAtSeconds: BulletController.ShootType.OnFirstImpact;
+                shootDataContainer[i].shootType = factorcheck? BulletController.ShootType.timed: BulletController.ShootType.direct;
               
                 shootDataContainer[i].bulletSpeed =  _speed;
                 shootDataContainer[i].ifShootTimedExplodeAtSeconds = shootTimedSeconds;

@@ -62,7 +62,7 @@ namespace ZallaNor {
 
 			}
 			// The real fuel value is set here after the animation, whether or not it ran.
-			WeponsAndFeaturesController.setAddFuel (100F, ref fuel);
+			WeponsAndFeaturesController.setAddFuel (100F, out fuel);
 			playerheli.GetComponent<BBHelicopterScript> ().fuel = fuel;
 			// A temporary object named like the take-off button is sent so the helicopter reacts
 			// as if that button was pressed.

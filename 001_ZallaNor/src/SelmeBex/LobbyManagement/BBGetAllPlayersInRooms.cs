@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Photon;
-using ExitGames.Client.Photon;
 using SelmeBex.LoginController;
-using ExitGames.Client.Photon.LoadBalancing;
 
 namespace SelmeBex.LobbyManagement
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 
 using UnityEngine.UI;
-using Photon;
 
-using ExitGames.Client.Photon;
 using SelmeBex.LoginController;
 
 namespace SelmeBex.LobbyManagement

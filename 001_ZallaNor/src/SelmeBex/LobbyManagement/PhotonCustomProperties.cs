@@ -1,4 +1,3 @@
-using Photon;
 using UnityEngine;
 
 using SelmeBex.LoginController;

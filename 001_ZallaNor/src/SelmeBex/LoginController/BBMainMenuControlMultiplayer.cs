@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace SelmeBex.LoginController
+{
+    public class BBMainMenuControlMultiplayer : MonoBehaviour
+    {
+    }
+}

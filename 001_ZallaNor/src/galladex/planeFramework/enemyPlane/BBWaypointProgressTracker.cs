@@ -1,0 +1,74 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace galladex.planeFramework.enemyPlane
+{
+    /// <summary>
+    /// Keeps the plane's targetCiquit on the current waypoint of the circuit. Once the plane comes
+    /// within pointReachedDistance of it, the next waypoint becomes current, wrapping to 0 after
+    /// the last.
+    /// </summary>
+    public class BBWaypointProgressTracker : MonoBehaviour
+    {
+        public BBWaypointCircuit circuit = new BBWaypointCircuit();
+        public float pointReachedDistance = 60;
+
+        private BBPlaneController planeController;
+
+        private void Awake()
+        {
+            planeController = GetComponent<BBPlaneController>();
+        }
+
+        /// <summary>
+        /// A circuit without waypoints takes the children of WayPointCircuitGo, in their order.
+        /// </summary>
+        private void Start()
+        {
+            if (circuit.waypoints.Length == 0 && planeController.WayPointCircuitGo)
+            {
+                List<Transform> points = new List<Transform>();
+                foreach (Transform point in planeController.WayPointCircuitGo.transform)
+                {
+                    points.Add(point);
+                }
+                circuit.waypoints = points.ToArray();
+            }
+            trackCircuit();
+        }
+
+        private void FixedUpdate()
+        {
+            trackCircuit();
+        }
+
+        void trackCircuit()
+        {
+            if (circuit.waypoints.Length == 0 || !planeController.targetCiquit)
+                return;
+            if (circuit.currentPoint >= circuit.waypoints.Length)
+            {
+                circuit.currentPoint = 0;
+            }
+            Transform point = circuit.waypoints[circuit.currentPoint];
+            if (!point)
+                return;
+            if ((point.position - transform.position).magnitude < pointReachedDistance)
+            {
+                circuit.currentPoint = (circuit.currentPoint + 1) % circuit.waypoints.Length;
+                point = circuit.waypoints[circuit.currentPoint];
+                if (!point)
+                    return;
+            }
+            planeController.targetCiquit.position = point.position;
+        }
+    }
+
+    [System.Serializable]
+    public class BBWaypointCircuit
+    {
+        public Transform[] waypoints = new Transform[0];
+        public int currentPoint;
+    }
+}

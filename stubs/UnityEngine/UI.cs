@@ -1,0 +1,82 @@
+// Stand-in for Unity's UI and event system (UnityEngine.UI, UnityEngine.EventSystems): state-only widgets,
+// with clicks delivered by StandIn.Click as the event system would deliver them.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public class UnityEvent
+    {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) { listeners.Add(call); }
+        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
+        public void RemoveAllListeners() { listeners.Clear(); }
+        public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+    }
+    public class UnityEvent<T0>
+    {
+        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+        public void RemoveAllListeners() { listeners.Clear(); }
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData { }
+    public class PointerEventData : BaseEventData
+    {
+        public GameObject pointerPress;
+        public Vector2 position;
+        public int clickCount = 1;
+    }
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public class EventSystem : MonoBehaviour { }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour { public Color color = Color.white; public bool raycastTarget = true; }
+    public class Text : Graphic { public string text = ""; public int fontSize = 14; }
+    public class Image : Graphic { public Sprite sprite; public float fillAmount = 1f; }
+    public class RawImage : Graphic { public Texture texture; }
+    public class Selectable : Behaviour { public bool interactable = true; }
+    public class Button : Selectable, EventSystems.IPointerClickHandler
+    {
+        public class ButtonClickedEvent : Events.UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        public void OnPointerClick(EventSystems.PointerEventData eventData) { if (interactable && isActiveAndEnabled) onClick.Invoke(); }
+    }
+    public class Toggle : Selectable, EventSystems.IPointerClickHandler
+    {
+        public class ToggleEvent : Events.UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        bool on;
+        public bool isOn { get { return on; } set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
+        public void OnPointerClick(EventSystems.PointerEventData eventData) { if (interactable && isActiveAndEnabled) isOn = !isOn; }
+    }
+    public class Slider : Selectable
+    {
+        public class SliderEvent : Events.UnityEvent<float> { }
+        public SliderEvent onValueChanged = new SliderEvent();
+        public float minValue, maxValue = 1f;
+        public bool wholeNumbers;
+        float current;
+        public float value
+        {
+            get { return current; }
+            set { float v = Mathf.Clamp(value, minValue, maxValue); if (wholeNumbers) v = Mathf.Round(v); if (v == current) return; current = v; onValueChanged.Invoke(v); }
+        }
+    }
+    public class InputField : Selectable { public string text = ""; }
+    public class Canvas : Behaviour { }
+    public class CanvasScaler : Behaviour { }
+}
