@@ -30,8 +30,8 @@ public static class Program
                 events.RemoveAt(0);
             }
             StandIn.Frame();
+            if (Mathf.Repeat(Time.time + 0.001f, 5f) < StandIn.FrameTime || Time.time >= seconds - 0.001f) Console.WriteLine(Status());
         }
-        Console.WriteLine(Status());
         return StandIn.errors.Count == 0 ? 0 : 1;
     }
 
@@ -50,11 +50,11 @@ public static class Program
 
     public static string Status()
     {
-        GameObject heli = GameObject.FindGameObjectWithTag("Player");
+        GameObject heli = GameObject.FindGameObjectWithTag("Player"), hudEnemies = GameObject.Find("TextCurrentEnemies");
         string flight = heli == null ? "no helicopter" : string.Format(CultureInfo.InvariantCulture, "altitude {0:F1}, fuel {1:F2}",
             heli.GetComponent<BBHelicopterScript>().altitude, heli.GetComponent<BBHelicopterScript>().fuel);
         return string.Format(CultureInfo.InvariantCulture,
-            "STATUS t={0:F2}: {1}; stocks: bullets {2}, missiles {3}, heat-seeking {4}, anti-soldier {5}, cluster {6}, bombs {7}; enemies left {8}; scene {9}",
+            "STATUS t={0:F2}: {1}; stocks: bullets {2}, missiles {3}, heat-seeking {4}, anti-soldier {5}, cluster {6}, bombs {7}; enemies left {8} (HUD {9}); scene {10}",
             Time.time, flight,
             WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.Bullets),
             WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.Missile),
@@ -62,6 +62,6 @@ public static class Program
             WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.MissileAntiSoldier),
             WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.MissileClusterBombs),
             WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.Bomb),
-            GameObject.FindGameObjectsWithTag("enemy").Length, SceneManager.GetActiveScene().name);
+            GameObject.FindGameObjectsWithTag("enemy").Length, hudEnemies == null ? "-" : hudEnemies.GetComponent<UnityEngine.UI.Text>().text, SceneManager.GetActiveScene().name);
     }
 }

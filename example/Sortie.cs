@@ -74,7 +74,7 @@ public static class Sortie
         GameObject heli = StandIn.Prefab("PlayerHeli");
         heli.tag = "Player";
         Rigidbody rb = heli.AddComponent<Rigidbody>();
-        rb.mass = 500f;
+        rb.mass = 1200f;
         rb.drag = 0.5f;
         rb.angularDrag = 3f;
         Box<BoxCollider>(heli, new Vector3(3f, 2f, 6f), new Vector3(0f, 1f, 0f));
@@ -99,6 +99,7 @@ public static class Sortie
         script._greenRedSprite = new[] { new Sprite { name = "green" }, new Sprite { name = "red" } };
 
         BBHeliDamageControl damage = heli.AddComponent<BBHeliDamageControl>();
+        damage.collisionFactor = 3f;
         damage.selfExplosion = Explosion("HeliExplosion");
         damage.inJuredFire = Child(heli, "InjuredFire", typeof(ParticleSystem));
         damage.inJuredFire.SetActive(false);

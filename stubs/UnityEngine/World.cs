@@ -226,7 +226,7 @@ namespace UnityEngine
             bool received = false;
             foreach (GameObject go in targets.ToArray())
             {
-                if (go.destroyed) continue;
+                if (go.destroyed || !go.activeInHierarchy) continue;
                 foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray())
                 {
                     MethodInfo m = Find(b.GetType(), name, value == null ? -1 : 1) ?? Find(b.GetType(), name, 0);
