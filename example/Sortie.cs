@@ -162,6 +162,19 @@ public static class Sortie
     {
         GameObject p = Missile("MissileClusterBomb");
         ClusterBombController cluster = p.AddComponent<ClusterBombController>();
+        cluster.bodyPart = Child(p, "Body");
+        cluster.externalParts = new[] { Child(p, "FinLeft", new Vector3(-0.3f, 0f, -0.5f)), Child(p, "FinRight", new Vector3(0.3f, 0f, -0.5f)) };
+        cluster.instatiatePositions = new[] { Child(p, "ReleasePoint", new Vector3(0f, -0.6f, 0f)).transform };
+        cluster.explosionOnFreeClusters = Explosion("ClusterRelease");
+        // The shells' names hold "ClusterBomb", so they do not blow each other up.
+        GameObject shell = StandIn.Prefab("ClusterBombShell");
+        shell.AddComponent<Rigidbody>();
+        Box<BoxCollider>(shell, new Vector3(0.3f, 0.3f, 0.3f), Vector3.zero);
+        ShellExplosion blast = shell.AddComponent<ShellExplosion>();
+        blast.ClusterBonbTargetToApplyDamage = "enemy";
+        blast.m_MaxLifeTime = 5f;
+        blast.explosionExtra = Explosion("ClusterShellExplosion");
+        cluster.clusterPrefab = shell;
         return p;
     }
 

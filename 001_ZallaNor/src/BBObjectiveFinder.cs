@@ -9,7 +9,7 @@ public class BBObjectiveFinder : MonoBehaviour {
 	public string targetTag = "enemy";
 	public Transform target;
 
-	public float rotationSpeed = 5f;
+	public float rotationSpeed = 20f;
 	public float moveSpeed = 60f;
 
 	void FixedUpdate () {

@@ -277,8 +277,8 @@ public class BBHeliMissileLauncer : MonoBehaviour {
 			} else {
 				
 				// Every kind that is not heat seeking, anti-soldier and cluster included, spawns
-				// the basic missile prefab and takes from the basic stock.
-				GameObject go = (GameObject)Instantiate(missile, lp, transform.rotation);
+				// the prefab it was handed and takes from the basic stock.
+				GameObject go = (GameObject)Instantiate(missileToInstatiate, lp, transform.rotation);
 				GetComponent<AudioSource>().PlayOneShot (missileSound, 1/GetComponent<AudioSource>().volume);
 				
 				avaiableMissile--;
