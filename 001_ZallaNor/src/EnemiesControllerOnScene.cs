@@ -179,13 +179,10 @@ public class EnemiesControllerOnScene : MonoBehaviour {
     }
 
 
-    /// <summary>
-    /// Boats are not set up here, so boatStartingPos keeps its inspector value and a respawned boat
-    /// appears there, not where the scene boat stood.
-    /// </summary>
     private void Start()
     {
         setTankSystemAtStart();
+        setBoatSystemAtStart();
         setHeliSystemAtStart();
         setTroopSSoldierRifleSystemAtStart();
         setFlakSystemAtStart();
