@@ -134,6 +134,26 @@ public class PlaneAndRespawnTests : GameTest
     }
 
     [Fact]
+    public void AtWaypointAttakAtPointThePlaneLeavesItsCircuitForTheAttackPointAndComesBack()
+    {
+        Ground();
+        Base hangar = Building("Hangar", new Vector3(1600f, 0f, 1200f), 100f);
+        BBPlaneAIController ai = Plane("PlayerBaseTarget");
+        ai.useCircuitExitToAttak = true;
+        ai.attakAtPoint = 2;
+        BBWaypointCircuit circuit = ai.GetComponent<BBWaypointProgressTracker>().circuit;
+        Func<Transform> target = () => (Transform)typeof(BBPlaneAIController).GetField("target", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ai);
+        Transform circuitTarget = target();
+        RunUntil(() => target() == hangar.transform, 90f);
+        Assert.Equal(2, circuit.currentPoint);
+        float far = Vector3.Distance(ai.transform.position, hangar.transform.position);
+        RunUntil(() => target() == circuitTarget, 60f);
+        Assert.True(far > 500f);
+        Assert.InRange(Vector3.Distance(ai.transform.position, hangar.transform.position), 0f, 500f);
+        NoErrors();
+    }
+
+    [Fact]
     public void KamikazePlaneDivesAtTheAttackPointAndItsCrashReportsItsDeath()
     {
         SortieWithoutTank();
