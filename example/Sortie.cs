@@ -332,7 +332,9 @@ public static class Sortie
         }
         coins.TextAbsoluteMoneyWon = Child(canvas, "TextAbsoluteMoneyWon", typeof(Text)).GetComponent<Text>();
         coins.TextInfoOnPanel = Child(coins.PanelGetTypeChoice, "TextInfoOnPanel", typeof(Text)).GetComponent<Text>();
-        coins.TextButtonWatchRewarded = Child(Child(coins.PanelGetTypeChoice, "ButtonWatchRewarded", typeof(Button)), "Text", typeof(Text)).GetComponent<Text>();
+        GameObject watch = Child(coins.PanelGetTypeChoice, "ButtonWatchRewarded", typeof(Button));
+        watch.GetComponent<Button>().onClick.AddListener(coins.gotViewRewarded);
+        coins.TextButtonWatchRewarded = Child(watch, "Text", typeof(Text)).GetComponent<Text>();
         coins.PanelGetTypeChoice.SetActive(false);
         foreach (string b in new[] { "ButtonGetCoinsByRewardedVideo", "ButtonGetCoinsByInAppPurchase", "ButtonExit", "ButtonSimulateGetStuff" })
             HudButton(canvas, b, "OnGenericButtonClick", "GameController");
