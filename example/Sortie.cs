@@ -160,7 +160,10 @@ public static class Sortie
 
     public static GameObject ClusterBomb()
     {
-        GameObject p = Missile("MissileClusterBomb");
+        GameObject p = StandIn.Prefab("MissileClusterBomb");
+        p.tag = "missile";
+        p.AddComponent<Rigidbody>().useGravity = false;
+        Box<BoxCollider>(p, new Vector3(0.4f, 0.4f, 1.5f), Vector3.zero);
         ClusterBombController cluster = p.AddComponent<ClusterBombController>();
         cluster.bodyPart = Child(p, "Body");
         cluster.externalParts = new[] { Child(p, "FinLeft", new Vector3(-0.3f, 0f, -0.5f)), Child(p, "FinRight", new Vector3(0.3f, 0f, -0.5f)) };
