@@ -142,8 +142,8 @@ public class EnemiesControllerOnScene : MonoBehaviour {
     }
 
     /// <summary>
-    /// One builder troop group slot. The build distance goes into shootDistance at start but into
-    /// stopAtDistance on respawn.
+    /// One builder troop group slot. The build distance goes into stopAtDistance, at start and on
+    /// respawn.
     /// </summary>
     [System.Serializable]
     public class RespawnSystemTroopsSoldierBuilder
@@ -508,8 +508,7 @@ public class EnemiesControllerOnScene : MonoBehaviour {
 	#endregion
 	#region TROOPSOLDIERBUILDER SYSTEM
 	/// <summary>
-	/// Here the build distance is written into shootDistance, but respawnSoldierBuilderTroops
-	/// writes it into stopAtDistance.
+	/// The build distance is written into stopAtDistance, as respawnSoldierBuilderTroops does.
 	/// </summary>
 	void setTroopSSoldierBuilderSystemAtStart()
 	{
@@ -522,7 +521,7 @@ public class EnemiesControllerOnScene : MonoBehaviour {
 					item.TroopsSoldierBuilderStartingPos = item.CurrentTroopsSoldierBuilderOnScene.transform.position;
 					item.CurrentTroopsSoldierBuilderOnScene.GetComponent<SGTroopGroupController>().moveingSpeed = item.TroopsSoldierBuilderSpeed;
 
-					item.CurrentTroopsSoldierBuilderOnScene.GetComponent<SGTroopGroupController>().shootDistance = item.TroopsSoldierBuilderDistanceToStartBuild;
+					item.CurrentTroopsSoldierBuilderOnScene.GetComponent<SGTroopGroupController>().stopAtDistance = item.TroopsSoldierBuilderDistanceToStartBuild;
 				}
 			}
 		}

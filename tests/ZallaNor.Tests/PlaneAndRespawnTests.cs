@@ -225,11 +225,14 @@ public class PlaneAndRespawnTests : GameTest
     [InlineData("Untagged", false, 80f)]
     [InlineData("enemy", false, 100f)]
     [InlineData("Untagged", true, 100f)]
+    [InlineData("playerShip", true, 80f)]
     public void RocketDamagesWhatItHitsButNotItsOwnSideNorAtSea(string tag, bool seaBattle, float lifeLeft)
     {
         Base target = Building("Target", Vector3.zero, 100f, tag);
         GameObject rocket = Box(Sortie.Child(null, "Rocket", new Vector3(0f, 8f, 0f), typeof(Rigidbody)), 0.5f, 0.5f, 0.5f);
-        rocket.AddComponent<BombController>().isOnSeaBattle = seaBattle;
+        BombController bomb = rocket.AddComponent<BombController>();
+        bomb.isOnSeaBattle = seaBattle;
+        bomb.explosionOnHit = Sortie.Explosion("Hit");
         Run(1.5f);
         Assert.Equal(lifeLeft, target.damageBeforeDestroy);
         Assert.Equal(lifeLeft < 100f, !rocket);

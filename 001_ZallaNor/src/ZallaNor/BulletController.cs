@@ -178,8 +178,8 @@ namespace ZallaNor
                     case "enemy":
 
                         // Damage is sent to the root, so hits on child colliders still reach the
-                        // enemy's script. A root without applyDamage is ignored.
-                        collision.collider.transform.root.gameObject.SendMessage("applyDamage", this.damageToApplyOnHit, SendMessageOptions.DontRequireReceiver);
+                        // enemy's script. A root without ApplyDamage is ignored.
+                        collision.collider.transform.root.gameObject.SendMessage("ApplyDamage", this.damageToApplyOnHit, SendMessageOptions.DontRequireReceiver);
 
                         break;
 

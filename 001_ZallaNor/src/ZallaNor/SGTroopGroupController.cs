@@ -421,10 +421,9 @@ namespace ZallaNor
 
                             soldierAtBaseGoingIdx++;
 
-                            // Wraps back to 0 when the index reaches Length - 1, so the order is
-                            // 1..5, 0, 1..5. Point 6 is never picked, and point 0 is visited only
-                            // after a wrap.
-                            if (soldierAtBaseGoingIdx == soldierAtBaseToGoList.Length - 1)
+                            // Wraps back to 0 when the index reaches Length, so the order is
+                            // 1..6, 0, 1..6. Point 0 is visited only after a wrap.
+                            if (soldierAtBaseGoingIdx == soldierAtBaseToGoList.Length)
                             {
                                 soldierAtBaseGoingIdx = 0;
                                 currentTarget = soldierAtBaseToGoList[soldierAtBaseGoingIdx];

@@ -108,7 +108,7 @@ namespace galladex.planeFramework.enemyPlane
                     {
                         return;
                     }
-                    collision.gameObject.SendMessageUpwards("applyDamage", targetFinderRoketDamageToApply, SendMessageOptions.DontRequireReceiver);
+                    collision.gameObject.SendMessageUpwards("ApplyDamage", targetFinderRoketDamageToApply, SendMessageOptions.DontRequireReceiver);
                     shipHitted = true;
                     GameObject newExp0 = Instantiate(explosionOnHit, transform.position, Quaternion.identity);
                     Destroy(newExp0, 4f);

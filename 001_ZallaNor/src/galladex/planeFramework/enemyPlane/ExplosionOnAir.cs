@@ -59,7 +59,7 @@ namespace galladex.planeFramework.enemyPlane {
 				damage = 20f;
 				Collider[] objs = Physics.OverlapSphere (transform.position, radiusImpact);
 				foreach (Collider col in objs) {
-					if (!col.tag.Equals ("Player") || !col.tag.Equals ("enemy")) {
+					if (!col.tag.Equals ("Player") && !col.tag.Equals ("enemy")) {
 						float distance = (transform.position - col.transform.position).magnitude;
 						float enemyDamage = 1 - (distance / radiusImpact);
 						// Hits worth 1 or less are dropped, e.g. damage 20 needs distance under 19
