@@ -214,7 +214,7 @@ public class PadsAndStoresTests : GameTest
         spawner.heliPlayerSpawnPoint = Sortie.Child(null, "HeliSpawnPoint", new Vector3(5f, 0f, 7f)).transform;
         Run(0.1f);
         Assert.Equal(new Vector3(5f, 0f, 7f), GameObject.Find(expected + "(Clone)").transform.position);
-        Assert.Single(Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("Heli") && t.name.EndsWith("(Clone)")));
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Heli") && t.name.EndsWith("(Clone)"));
         NoErrors();
     }
 

@@ -290,8 +290,9 @@ namespace ZallaNor {
             stopEngine = atStartEngineIsStoped;
 			
             // In multiplayer the scene lookups below are skipped here and done in
-            // multiplayerPostStart.
+            // multiplayerPostStart, started here.
             if (isMultiplayer ) {
+                StartCoroutine( multiplayerPostStart() );
                 return;
 			}
 
