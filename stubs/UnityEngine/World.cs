@@ -206,15 +206,16 @@ namespace UnityEngine
         static readonly Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
 
         // The method of that name with the given parameter count (-1: 1 if there is one, else 0).
-        internal static MethodInfo Find(Type type, string name, int parameters = -1)
+        internal static MethodInfo Find(Type type, string name, int parameters = -1, Type argument = null)
         {
-            string key = type.FullName + ":" + name + ":" + parameters;
+            string key = type.FullName + ":" + name + ":" + parameters + ":" + argument;
             if (cache.TryGetValue(key, out MethodInfo found)) return found;
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 MethodInfo[] ms = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .Where(m => m.Name == name && m.GetParameters().Length <= 1).ToArray();
-                found = parameters >= 0 ? ms.FirstOrDefault(m => m.GetParameters().Length == parameters)
+                found = parameters >= 0 ? ms.Where(m => m.GetParameters().Length == parameters)
+                    .OrderBy(m => argument == null || m.GetParameters()[0].ParameterType.IsAssignableFrom(argument) ? 0 : 1).FirstOrDefault()
                     : ms.OrderByDescending(m => m.GetParameters().Length).FirstOrDefault();
                 if (found != null) break;
             }
@@ -229,7 +230,7 @@ namespace UnityEngine
                 if (go.destroyed || !go.activeInHierarchy) continue;
                 foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray())
                 {
-                    MethodInfo m = Find(b.GetType(), name, value == null ? -1 : 1) ?? Find(b.GetType(), name, 0);
+                    MethodInfo m = Find(b.GetType(), name, value == null ? -1 : 1, value?.GetType()) ?? Find(b.GetType(), name, 0);
                     if (m == null || b.destroyed) continue;
                     received = true;
                     object[] args = null;
