@@ -45,23 +45,13 @@ namespace galladex.planeFramework.enemyPlane
 
         void trackCircuit()
         {
-            if (circuit.waypoints.Length == 0 || !planeController.targetCiquit)
+            if (circuit.waypoints.Length == 0)
                 return;
-            if (circuit.currentPoint >= circuit.waypoints.Length)
-            {
-                circuit.currentPoint = 0;
-            }
-            Transform point = circuit.waypoints[circuit.currentPoint];
-            if (!point)
-                return;
-            if ((point.position - transform.position).magnitude < pointReachedDistance)
+            if ((circuit.waypoints[circuit.currentPoint].position - transform.position).magnitude < pointReachedDistance)
             {
                 circuit.currentPoint = (circuit.currentPoint + 1) % circuit.waypoints.Length;
-                point = circuit.waypoints[circuit.currentPoint];
-                if (!point)
-                    return;
             }
-            planeController.targetCiquit.position = point.position;
+            planeController.targetCiquit.position = circuit.waypoints[circuit.currentPoint].position;
         }
     }
 
