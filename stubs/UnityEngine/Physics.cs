@@ -24,6 +24,7 @@ namespace UnityEngine
 
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
         {
+            if (isKinematic) return;
             switch (mode)
             {
                 case ForceMode.Force: force += f / mass; break;
@@ -34,7 +35,7 @@ namespace UnityEngine
         }
         public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
         public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) { AddForce(transform.rotation * f, mode); }
-        public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) { if (mode == ForceMode.Force || mode == ForceMode.Acceleration) torque += t / (mode == ForceMode.Force ? mass : 1f); else angularVelocity += t / (mode == ForceMode.Impulse ? mass : 1f); }
+        public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) { if (isKinematic) return; if (mode == ForceMode.Force || mode == ForceMode.Acceleration) torque += t / (mode == ForceMode.Force ? mass : 1f); else angularVelocity += t / (mode == ForceMode.Impulse ? mass : 1f); }
         public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) { AddTorque(transform.rotation * t, mode); }
         public void MovePosition(Vector3 p) { transform.position = p; }
         public void MoveRotation(Quaternion r) { transform.rotation = r; }
