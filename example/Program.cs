@@ -19,6 +19,8 @@ public static class Program
         List<string[]> events = args.Skip(hasSeconds ? 1 : 0)
             .Select(e => e.Split(new[] { ':' }, 3)).OrderBy(e => float.Parse(e[0], CultureInfo.InvariantCulture)).ToList();
 
+        // The host renders 100 frames a game second, as a desktop player does; physics keeps its 0.02 s step.
+        StandIn.FrameTime = 1f / 100f;
         StandIn.OnLog += line => Console.WriteLine("[{0,6:F2}] {1}", Time.time, line);
         Sortie.Register();
         StandIn.LoadScene("Sortie");
