@@ -109,7 +109,14 @@ namespace UnityEngine
     public static class Resources
     {
         internal static Dictionary<string, Func<Object>> registered = new Dictionary<string, Func<Object>>();
-        public static Object Load(string path) { return registered.TryGetValue(path, out Func<Object> make) ? make() : null; }
+        internal static Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        // Each asset is made once by its registered factory and handed out again on later loads.
+        public static Object Load(string path)
+        {
+            if (!loaded.TryGetValue(path, out Object asset) || asset == null)
+                loaded[path] = asset = registered.TryGetValue(path, out Func<Object> make) ? make() : null;
+            return asset;
+        }
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 

@@ -61,7 +61,7 @@ namespace UnityEngine
                 if (!(h is Behaviour b) || b.enabled) h.OnPointerClick(data);
         }
 
-        public static void Resource(string name, Func<Object> make) { Resources.registered[name] = make; }
+        public static void Resource(string name, Func<Object> make) { Resources.registered[name] = make; Resources.loaded.Remove(name); }
         public static void Scene(string name, Action build) { SceneManager.scenes.Add(new KeyValuePair<string, Action>(name, build)); }
         public static void LoadScene(string name) { SceneManager.LoadScene(name); Action load = pendingScene; pendingScene = null; load(); }
 
@@ -83,6 +83,7 @@ namespace UnityEngine
             Input.held.Clear(); Input.axes.Clear(); Input.EndFrame();
             log.Clear(); errors.Clear(); androidCalls.Clear();
             Resources.registered.Clear();
+            Resources.loaded.Clear();
             SceneManager.scenes.Clear();
             SceneManager.active = new SceneManagement.Scene { name = "", buildIndex = -1 };
             pendingScene = null;
