@@ -19,7 +19,6 @@ namespace UnityEngine.AI
         static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0f, v.z); }
         public bool SetDestination(Vector3 target) { this.target = target; hasDestination = true; return true; }
         public void ResetPath() { hasDestination = false; velocity = Vector3.zero; }
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; return true; }
 
         internal static void StepAll(float dt)
         {

@@ -34,7 +34,6 @@ namespace UnityEngine
             World.pendingDestroy.Add(new KeyValuePair<float, Object>(Time.time + t, obj));
         }
         public static void DestroyImmediate(Object obj) { World.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object target) { GameObject go = target as GameObject ?? (target as Component)?.gameObject; if (go) go.transform.root.gameObject.keepOnLoad = true; }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)World.Clone(original, null, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)World.Clone(original, position, rotation, null); }
@@ -61,7 +60,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool selfActive = true, keepOnLoad, asset;
+        internal bool selfActive = true, asset;
         string objTag = "Untagged";
         public int layer;
         public Transform transform { get; private set; }
@@ -99,7 +98,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed); }
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -172,7 +170,6 @@ namespace UnityEngine
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public bool CompareTag(string t) { return owner.CompareTag(t); }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public Component GetComponent(string type) { return owner.GetComponent(type); }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
@@ -217,13 +214,10 @@ namespace UnityEngine
             return c;
         }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)Messages.Find(GetType(), methodName).Invoke(this, null)); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines) if (c.Holds(routine)) c.done = true; }
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; }
 
         public void Invoke(string methodName, float time) { invokes.Add(new Invocation { method = methodName, at = Time.time + time, repeat = -1f }); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new Invocation { method = methodName, at = Time.time + time, repeat = repeatRate }); }
-        public void CancelInvoke() { invokes.Clear(); }
         public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
         public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
     }
@@ -232,10 +226,8 @@ namespace UnityEngine
 
     public class YieldInstruction { }
     public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitUntil : YieldInstruction { internal Func<bool> predicate; public WaitUntil(Func<bool> predicate) { this.predicate = predicate; } }
-    public sealed class WaitWhile : YieldInstruction { internal Func<bool> predicate; public WaitWhile(Func<bool> predicate) { this.predicate = predicate; } }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -246,7 +238,6 @@ namespace UnityEngine
         internal int lastFrame;
         float waitUntilTime;
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
-        internal bool Holds(IEnumerator routine) { return stack.Contains(routine); }
 
         internal bool Ready(bool endOfFrame)
         {
@@ -256,7 +247,6 @@ namespace UnityEngine
                 case WaitForEndOfFrame _: return endOfFrame;
                 case WaitForSeconds _: return !endOfFrame && Time.time >= waitUntilTime - 1e-5f;
                 case WaitUntil w: return !endOfFrame && w.predicate();
-                case WaitWhile w: return !endOfFrame && !w.predicate();
                 case Coroutine c: return !endOfFrame && c.done;
                 default: return !endOfFrame;
             }
@@ -297,7 +287,4 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public abstract class PropertyAttribute : Attribute { }
     public sealed class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
     public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-    public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    public sealed class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
 }

@@ -48,8 +48,6 @@ namespace UnityEngine
         public static bool GetKey(string name) { return held.Contains(Parse(name)); }
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
         public static bool GetButtonDown(string buttonName) { return buttonsDown.Contains(buttonName); }
-        public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
-        public static Vector3 mousePosition;
     }
 
     public enum RuntimePlatform
@@ -62,9 +60,7 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform { get { return StandIn.platform; } }
         public static string persistentDataPath { get { Directory.CreateDirectory(StandIn.DataPath); return StandIn.DataPath; } }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static void Quit() { StandIn.Quit(); }
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
     public static class PlayerPrefs
@@ -102,7 +98,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") { string v = Get(key); return v != null && v[0] == 's' ? v.Substring(1) : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Values.Remove(key)) Set("", ""); Values.Remove(""); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() { File.WriteAllLines(FilePath, Values.Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value))); }
     }
 
@@ -214,8 +209,7 @@ namespace UnityEngine
         public void Emit(int count) { }
     }
 
-    public enum LightType { Spot, Directional, Point }
-    public class Light : Behaviour { public float range = 10f, intensity = 1f; public Color color = Color.white; public LightType type = LightType.Point; }
+    public class Light : Behaviour { public float range = 10f, intensity = 1f; public Color color = Color.white; }
 
     public class Camera : Behaviour
     {
@@ -233,12 +227,6 @@ namespace UnityEngine
             float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * local.z, w = h * Aspect;
             if (Mathf.Abs(local.z) < 1e-6f) return new Vector3(0, 0, local.z);
             return new Vector3((local.x / w + 1f) * 0.5f * Screen.width, (local.y / h + 1f) * 0.5f * Screen.height, local.z);
-        }
-        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-        public Ray ScreenPointToRay(Vector3 p)
-        {
-            Vector3 far = ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, 1f));
-            return new Ray(transform.position, far - transform.position);
         }
     }
 
@@ -258,7 +246,6 @@ namespace UnityEngine
         public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = (Vector3[])value.Clone(); } }
         public Vector3[] normals { get { return (Vector3[])norms.Clone(); } set { norms = (Vector3[])value.Clone(); } }
     }
-    public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
 
     public static class Shader
     {

@@ -37,8 +37,6 @@ namespace UnityEngine
         public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) { AddForce(transform.rotation * f, mode); }
         public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) { if (isKinematic) return; if (mode == ForceMode.Force || mode == ForceMode.Acceleration) torque += t / (mode == ForceMode.Force ? mass : 1f); else angularVelocity += t / (mode == ForceMode.Impulse ? mass : 1f); }
         public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) { AddTorque(transform.rotation * t, mode); }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion r) { transform.rotation = r; }
         // Torque turns a body as a solid box of its colliders' size would turn (1 where it has none).
         float Inertia()
         {

@@ -196,7 +196,7 @@ namespace UnityEngine
         internal static void Clear(bool all)
         {
             foreach (GameObject g in objects.ToArray())
-                if (g.transform.parent == null && (all || !g.keepOnLoad && !g.asset)) DestroyNow(g);
+                if (g.transform.parent == null && (all || !g.asset)) DestroyNow(g);
             pendingDestroy.Clear();
         }
     }
