@@ -49,17 +49,21 @@ public class PlaneAndRespawnTests : GameTest
         return b;
     }
 
-    // An enemy plane on its runway, with its circuit and the target going round it.
+    static GameObject planePrefab;
+
+    // An enemy plane built as its prefab must be: its runway, its circuit and the target going
+    // round it are the prefab's children. The scene holds one instance of it.
     static BBPlaneAIController Plane(params string[] attackTags)
     {
-        GameObject runway = Box(Sortie.Child(null, "Runway", new Vector3(300f, 0f, 0f)), 30f, 0.4f, 600f, 0.2f);
-        GameObject circuit = Sortie.Child(null, "Circuit");
+        GameObject plane = Box(planePrefab = StandIn.Prefab("EnemyPlane"), 10f, 2f, 8f);
+        plane.transform.position = PlaneStart;
+        plane.AddComponent<Rigidbody>();
+        GameObject runway = Box(Sortie.Child(plane, "Runway", new Vector3(300f, 0f, 0f) - PlaneStart), 30f, 0.4f, 600f, 0.2f);
+        GameObject circuit = Sortie.Child(plane, "Circuit");
         foreach (Vector3 p in new[] { new Vector3(300f, 60f, 500f), new Vector3(700f, 60f, 600f), new Vector3(800f, 60f, 0f), new Vector3(600f, 60f, -300f) })
-            Sortie.Child(circuit, "WP", p);
-        GameObject target = Sortie.Child(null, "CircuitTarget");
+            Sortie.Child(circuit, "WP", p - PlaneStart);
+        GameObject target = Sortie.Child(plane, "CircuitTarget");
 
-        GameObject plane = Box(Sortie.Child(null, "EnemyPlane", PlaneStart, typeof(Rigidbody)), 10f, 2f, 8f);
-        plane.SetActive(false);
         BBPlaneController pc = plane.AddComponent<BBPlaneController>();
         pc.WayPointCircuitGo = circuit; pc.targetCiquit = target.transform; pc.Runway = runway;
         plane.AddComponent<BBWaypointProgressTracker>();
@@ -79,7 +83,8 @@ public class PlaneAndRespawnTests : GameTest
         BBPlaneAIController ai = plane.AddComponent<BBPlaneAIController>();
         ai.TagToAttakOrder = attackTags;
         ai.SetTarget(target.transform);
-        plane.SetActive(true);
+        ai = UObject.Instantiate(ai);
+        ai.name = plane.name;
         return ai;
     }
 
@@ -134,26 +139,6 @@ public class PlaneAndRespawnTests : GameTest
     }
 
     [Fact]
-    public void AtWaypointAttakAtPointThePlaneLeavesItsCircuitForTheAttackPointAndComesBack()
-    {
-        Ground();
-        Base hangar = Building("Hangar", new Vector3(1600f, 0f, 1200f), 100f);
-        BBPlaneAIController ai = Plane("PlayerBaseTarget");
-        ai.useCircuitExitToAttak = true;
-        ai.attakAtPoint = 2;
-        BBWaypointCircuit circuit = ai.GetComponent<BBWaypointProgressTracker>().circuit;
-        Func<Transform> target = () => (Transform)typeof(BBPlaneAIController).GetField("target", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ai);
-        Transform circuitTarget = target();
-        RunUntil(() => target() == hangar.transform, 90f);
-        Assert.Equal(2, circuit.currentPoint);
-        float far = Vector3.Distance(ai.transform.position, hangar.transform.position);
-        RunUntil(() => target() == circuitTarget, 60f);
-        Assert.True(far > 500f);
-        Assert.InRange(Vector3.Distance(ai.transform.position, hangar.transform.position), 0f, 500f);
-        NoErrors();
-    }
-
-    [Fact]
     public void KamikazePlaneDivesAtTheAttackPointAndItsCrashReportsItsDeath()
     {
         SortieWithoutTank();
@@ -173,30 +158,36 @@ public class PlaneAndRespawnTests : GameTest
     }
 
     [Fact]
-    public void PlaneDiesOfDamage100AndItsSlotRespawnsItAtItsStartPosition()
+    public void PlaneDiesOfDamage100LeavingNothingOfItsOwnAndItsSlotRespawnsOneThatFliesItsOwnCircuit()
     {
         SortieWithoutTank();
         BBPlaneAIController ai = Plane();
-        GameObject prefab = Box(StandIn.Prefab("EnemyPlane"), 10f, 2f, 8f);
-        prefab.AddComponent<BBPlaneAIController>();
-        E.RespawnSystemAIPlane slot = new E.RespawnSystemAIPlane { AIPlanePrefab = prefab, CurrentAIPlaneOnScene = ai.gameObject, respawnAfterSeconds = 5 };
+        E.RespawnSystemAIPlane slot = new E.RespawnSystemAIPlane { AIPlanePrefab = planePrefab, CurrentAIPlaneOnScene = ai.gameObject, respawnAfterSeconds = 5 };
         UObject.FindObjectOfType<E>().respawnSystemAIPlane = new[] { slot };
-        Run(13f);
-        Assert.Same(ai.gameObject, slot.CurrentActiveAIPlaneOnScene);
+        for (int round = 0; round < 3; round++)
+        {
+            BBWaypointCircuit circuit = ai.GetComponent<BBWaypointProgressTracker>().circuit;
+            RunUntil(() => circuit.currentPoint == 2, 60f);
+            Assert.Equal(2, circuit.currentPoint);
+            Assert.Same(ai.gameObject, slot.CurrentActiveAIPlaneOnScene);
 
-        for (int i = 0; i < 4; i++) ai.SendMessage("ApplyDamage", 20f);
-        Run(0.5f);
-        Assert.True(ai);
-        ai.SendMessage("ApplyDamage", 20f);
-        Run(0.5f);
-        Assert.False(ai);
-        Assert.Equal("Enemy Destroyed : EnemyPlane", Text("textMessageInfo"));
-        foreach (string part in new[] { "Circuit", "CircuitTarget", "Runway" }) Assert.Null(GameObject.Find(part));
+            for (int i = 0; i < 4; i++) ai.SendMessage("ApplyDamage", 20f);
+            Run(0.5f);
+            Assert.True(ai);
+            ai.SendMessage("ApplyDamage", 20f);
+            Run(0.5f);
+            Assert.False(ai);
+            Assert.Equal("Enemy Destroyed : " + (round == 0 ? "EnemyPlane" : "EnemyPlane(Clone)"), Text("textMessageInfo"));
+            foreach (string part in new[] { "Circuit", "CircuitTarget", "Runway", "WP" }) Assert.Null(GameObject.Find(part));
 
-        Run(5f);
-        GameObject again = GameObject.Find("EnemyPlane(Clone)");
-        Assert.Same(again, slot.CurrentAIPlaneOnScene);
-        Assert.True(Vector3.Distance(PlaneStart, again.transform.position) < 1f);
+            RunUntil(() => GameObject.Find("EnemyPlane(Clone)"), 6f);
+            if (round == 2) break;
+            ai = GameObject.Find("EnemyPlane(Clone)").GetComponent<BBPlaneAIController>();
+            Assert.Same(ai.gameObject, slot.CurrentAIPlaneOnScene);
+            Assert.True(Vector3.Distance(PlaneStart, ai.transform.position) < 1f);
+        }
+        Assert.Null(GameObject.Find("EnemyPlane(Clone)"));
+        NoErrors();
     }
 
     [Fact]

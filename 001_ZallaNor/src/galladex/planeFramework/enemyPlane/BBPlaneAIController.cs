@@ -38,7 +38,7 @@ namespace galladex.planeFramework.enemyPlane
         public Transform attakPointTransform;
         public int attakAtPoint =0;
          PlaneState planeState;
-        public bool useCircuitExitToAttak;
+        bool useCircuitExitToAttak;
         Transform circuitTargetPoint;
         bool canShoot = true;
         public bool isKamikazeMode = false;

@@ -77,9 +77,19 @@ namespace galladex.planeFramework.enemyPlane
         private float throttle;
         private bool airBrakesInput;
 
+        /// <summary>
+        /// The prefab carries its circuit, target and runway as children. They are let go where
+        /// they stand, so that they stay put while the plane flies.
+        /// </summary>
         private void Awake()
         {
             rb = GetComponent<Rigidbody>();
+            if (WayPointCircuitGo)
+                WayPointCircuitGo.transform.SetParent(null, true);
+            if (targetCiquit)
+                targetCiquit.SetParent(null, true);
+            if (Runway)
+                Runway.transform.SetParent(null, true);
         }
 
         /// <summary>
