@@ -1,6 +1,7 @@
 // The start: does the host's part (builds the sortie from the game's own classes, feeds input,
 // runs the frame loop, prints the log). Usage: dotnet run --project example -- [seconds] [event ...]
-// Events: T:key:NAME, T:keyup:NAME, T:axis:NAME=VALUE, T:click:OBJECTNAME, T:scene:NAME
+// Events: T:key:NAME, T:keyup:NAME, T:axis:NAME=VALUE, T:click:OBJECTNAME, T:press:OBJECTNAME,
+// T:release:OBJECTNAME, T:scene:NAME
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -46,6 +47,8 @@ public static class Program
             case "keyup": StandIn.KeyUp(e[2]); break;
             case "axis": string[] a = e[2].Split('='); StandIn.Axis(a[0], float.Parse(a[1], CultureInfo.InvariantCulture)); break;
             case "click": StandIn.Click(GameObject.Find(e[2])); break;
+            case "press": StandIn.Press(GameObject.Find(e[2])); break;
+            case "release": StandIn.Release(GameObject.Find(e[2])); break;
             case "scene": SceneManager.LoadScene(e[2]); break;
         }
     }
@@ -53,7 +56,8 @@ public static class Program
     public static string Status()
     {
         GameObject heli = GameObject.FindGameObjectWithTag("Player"), hudEnemies = GameObject.Find("TextCurrentEnemies");
-        string flight = heli == null ? "no helicopter" : string.Format(CultureInfo.InvariantCulture, "altitude {0:F1}, fuel {1:F2}",
+        GameObject hangarCamera = GameObject.Find("HangarCamera");
+        string flight = heli == null ? hangarCamera == null ? "no helicopter" : string.Format(CultureInfo.InvariantCulture, "hangar camera x {0:F2}", hangarCamera.transform.position.x) : string.Format(CultureInfo.InvariantCulture, "altitude {0:F1}, fuel {1:F2}",
             heli.GetComponent<BBHelicopterScript>().altitude, heli.GetComponent<BBHelicopterScript>().fuel);
         return string.Format(CultureInfo.InvariantCulture,
             "STATUS t={0:F2}: {1}; stocks: bullets {2}, missiles {3}, heat-seeking {4}, anti-soldier {5}, cluster {6}, bombs {7}; enemies left {8} (HUD {9}); scene {10}",

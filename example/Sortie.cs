@@ -216,7 +216,9 @@ public static class Sortie
         Child(Child(root, "ImageEnemiesBaseStuff", typeof(Image)), "TextEnemiesBaseStuff", typeof(Text));
 
         GameObject dash = Child(Child(Child(root, "dragImage"), "viewContainer"), "DashBoard");
-        HudButton(dash, "Button_ShootBullet_OnHUD", "gotMachineGunShootDOWN", "Player", true);
+        GameObject gun = HudButton(dash, "Button_ShootBullet_OnHUD", "gotMachineGunShootDOWN", "Player", true);
+        gun.GetComponent<GallaDexSendMessage>().useEvent = GallaDexSendMessage._EventType.ButtDown;
+        Forwarder(gun, "gotMachineGunShootUP", "Player", GallaDexSendMessage._EventType.buttUP);
         HudButton(dash, "ButtonShootMissileOnHud", "MUI_Shoot", "Player", true);
         HudButton(dash, "ButtonShootMissileHeatOnHud", "MUI_ShootHeatSeeking", "Player", true);
         HudButton(dash, "ButtonShootMissileAntiSoldierOnHud", "MUI_Shoot_Antisoldier", "Player", true);
@@ -264,12 +266,19 @@ public static class Sortie
     /// <summary>A HUD button whose GallaDexSendMessage sends its message to the objects with that tag.</summary>
     public static GameObject HudButton(GameObject parent, string name, string message, string receiverTag, bool withText = false)
     {
-        GameObject b = Child(parent, name, typeof(Button));
+        GameObject b = Forwarder(Child(parent, name, typeof(Button)), message, receiverTag);
+        if (withText) Child(b, "Text", typeof(Text));
+        return b;
+    }
+
+    /// <summary>Gives the button one more GallaDexSendMessage, sending its message on that pointer event.</summary>
+    public static GameObject Forwarder(GameObject b, string message, string receiverTag, GallaDexSendMessage._EventType on = GallaDexSendMessage._EventType.click)
+    {
         GallaDexSendMessage send = b.AddComponent<GallaDexSendMessage>();
+        send.useEvent = on;
         send.functionReceiverName = message;
         send.tagToFind = receiverTag;
         send.sendMessageOptions = SendMessageOptions.DontRequireReceiver;
-        if (withText) Child(b, "Text", typeof(Text));
         return b;
     }
 
@@ -343,7 +352,8 @@ public static class Sortie
             HudButton(canvas, b, "OnGenericButtonClick", "GameController");
     }
 
-    /// <summary>The hangar: a camera moving over three cubes, each with a HangarTrigger.</summary>
+    /// <summary>The hangar: a camera moving over three cubes, each with a HangarTrigger, and the arrow
+    /// buttons that move it while held.</summary>
     public static void BuildHangar()
     {
         GameObject cam = Child(null, "HangarCamera", typeof(Camera), typeof(Rigidbody));
@@ -351,6 +361,11 @@ public static class Sortie
         Box<BoxCollider>(cam, new Vector3(1f, 1f, 1f), Vector3.zero);
         HangarGetHeliController hangar = Child(null, "HangarGetHeliController").AddComponent<HangarGetHeliController>();
         hangar.cam = cam.transform;
+        hangar.tag = "GameController";
+        GameObject canvas = Child(null, "CanvasHangar", typeof(Canvas));
+        foreach (string side in new[] { "DX", "SX" })
+            Forwarder(Forwarder(Child(canvas, "Button" + side, typeof(Button)), "got" + side + "ButtonDown", "GameController", GallaDexSendMessage._EventType.ButtDown),
+                "gotStopButtonDown", "GameController", GallaDexSendMessage._EventType.buttUP);
         hangar.minMaxCamXPos = new Vector2(-10f, 10f);
         hangar.buttGetIt = Child(null, "ButtonGetIt", typeof(Text)).GetComponent<Text>();
         for (int i = 0; i < 3; i++)

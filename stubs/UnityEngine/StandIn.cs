@@ -52,13 +52,25 @@ namespace UnityEngine
         public static void Axis(string name, float value) { Input.axes[name] = value; }
         public static void Button(string name) { Input.buttonsDown.Add(name); }
 
-        // A click on that object, as the event system delivers it: active and enabled handlers only.
-        public static void Click(GameObject target)
+        // Press, release and click on that object, as the event system delivers them: to active objects
+        // and enabled handlers only. A release on the object pressed also clicks it.
+        static GameObject pressed;
+        public static void Press(GameObject target) { pressed = target; Pointer<IPointerDownHandler>(target, (h, d) => h.OnPointerDown(d)); }
+        public static void Release(GameObject target)
+        {
+            bool click = target == pressed;
+            pressed = null;
+            Pointer<IPointerUpHandler>(target, (h, d) => h.OnPointerUp(d));
+            if (click) Pointer<IPointerClickHandler>(target, (h, d) => h.OnPointerClick(d));
+        }
+        public static void Click(GameObject target) { Press(target); Release(target); }
+
+        static void Pointer<T>(GameObject target, Action<T, PointerEventData> deliver)
         {
             if (target == null || !target.activeInHierarchy) return;
             PointerEventData data = new PointerEventData { pointerPress = target };
-            foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>())
-                if (!(h is Behaviour b) || b.enabled) h.OnPointerClick(data);
+            foreach (T h in target.GetComponents<T>())
+                if (!(h is Behaviour b) || b.enabled) deliver(h, data);
         }
 
         public static void Resource(string name, Func<Object> make) { Resources.registered[name] = make; Resources.loaded.Remove(name); }
@@ -87,6 +99,7 @@ namespace UnityEngine
             SceneManager.scenes.Clear();
             SceneManager.active = new SceneManagement.Scene { name = "", buildIndex = -1 };
             pendingScene = null;
+            pressed = null;
             Physics.Reset();
             Shader.keywords.Clear();
             GUI.drawn.Clear();

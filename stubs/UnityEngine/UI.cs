@@ -1,5 +1,5 @@
 // Stand-in for Unity's UI and event system (UnityEngine.UI, UnityEngine.EventSystems): state-only widgets,
-// with clicks delivered by StandIn.Click as the event system would deliver them.
+// with presses, releases and clicks delivered by StandIn.Press, Release and Click as the event system would deliver them.
 using System;
 using System.Collections.Generic;
 
@@ -36,6 +36,8 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 }
 
 namespace UnityEngine.UI

@@ -177,22 +177,23 @@ public class PadsAndStoresTests : GameTest
     public void J32_HangarCameraMovesWithinBoundsAndCubeInViewIsSaved()
     {
         StandIn.LoadScene("Hangar");
-        GameObject hangar = GameObject.Find("HangarGetHeliController");
+        GameObject hangar = GameObject.Find("HangarGetHeliController"), right = GameObject.Find("ButtonDX");
         Transform cam = GameObject.Find("HangarCamera").transform;
         Text choice = GameObject.Find("ButtonGetIt").GetComponent<Text>();
-        hangar.SendMessage("gotDXButtonDown");
+        Run(1.1f);
+        StandIn.Press(right);
         Run(0.5f);
-        hangar.SendMessage("gotStopButtonDown");
+        StandIn.Release(right);
         float x = cam.position.x;
         Run(0.5f);
         Assert.Equal(x, cam.position.x);
         Assert.InRange(x, 5f, 9f);
         Assert.Equal("攻击船上的士兵", choice.text);
-        hangar.SendMessage("gotDXButtonDown");
+        StandIn.Press(right);
         Run(1f);
         Assert.Equal(10f, cam.position.x);
         Assert.Equal("运输攻击士兵到船上", choice.text);
-        hangar.SendMessage("gotSXButtonDown");
+        StandIn.Press(GameObject.Find("ButtonSX"));
         Run(2f);
         Assert.Equal(-10f, cam.position.x);
         hangar.SendMessage("gotHeliChoice");

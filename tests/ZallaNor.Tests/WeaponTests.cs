@@ -49,11 +49,13 @@ public class WeaponTests : GameTest
         Assert.Equal(95f, Health(tank));
         Assert.NotNull(GameObject.Find("BulletImpact(Clone)"));
 
-        StandIn.Click(GameObject.Find("Button_ShootBullet_OnHUD"));
+        GameObject button = GameObject.Find("Button_ShootBullet_OnHUD");
+        StandIn.Press(button);
         Run(2.5f);
         Assert.True(tank == null);
         Assert.Equal("Enemy Destroyed : Tank", Info.text);
-        heli.SendMessage("gotMachineGunShootUP");
+        Assert.InRange(W.getAchieveValue(R.Bullets), 970, 978);
+        StandIn.Release(button);
         int left = W.getAchieveValue(R.Bullets);
         Run(1f);
         Assert.Equal(left, W.getAchieveValue(R.Bullets));

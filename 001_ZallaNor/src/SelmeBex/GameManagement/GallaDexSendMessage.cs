@@ -10,7 +10,7 @@ namespace SelmeBex.GameManagement
     /// Forwards UI events to receiver objects through SendMessage, BroadcastMessage or
     /// SendMessageUpwards. The receiver method is named by functionReceiverName.
     /// </summary>
-    public class GallaDexSendMessage : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler, IPointerExitHandler
+    public class GallaDexSendMessage : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler
     {
 
         #region enum
@@ -63,12 +63,29 @@ namespace SelmeBex.GameManagement
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            // Only the click event triggers a send; the other event types do nothing here.
+            // Each event type sends on its own pointer event: click here, ButtDown on press and
+            // buttUP on release.
             if (useEvent == _EventType.click)
             {
                 clickCall();
             }
 
+        }
+
+        public void OnPointerDown(PointerEventData eventData)
+        {
+            if (useEvent == _EventType.ButtDown)
+            {
+                clickCall();
+            }
+        }
+
+        public void OnPointerUp(PointerEventData eventData)
+        {
+            if (useEvent == _EventType.buttUP)
+            {
+                clickCall();
+            }
         }
 
         void findTarget()
