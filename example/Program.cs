@@ -57,10 +57,10 @@ public static class Program
     {
         GameObject heli = GameObject.FindGameObjectWithTag("Player"), hudEnemies = GameObject.Find("TextCurrentEnemies");
         GameObject hangarCamera = GameObject.Find("HangarCamera");
-        string flight = heli == null ? hangarCamera == null ? "no helicopter" : string.Format(CultureInfo.InvariantCulture, "hangar camera x {0:F2}", hangarCamera.transform.position.x) : string.Format(CultureInfo.InvariantCulture, "altitude {0:F1}, fuel {1:F2}",
-            heli.GetComponent<BBHelicopterScript>().altitude, heli.GetComponent<BBHelicopterScript>().fuel);
+        string flight = heli == null ? hangarCamera == null ? "no helicopter" : string.Format(CultureInfo.InvariantCulture, "hangar camera x {0:F2}", hangarCamera.transform.position.x) : string.Format(CultureInfo.InvariantCulture, "{2} altitude {0:F1}, fuel {1:F2}",
+            heli.GetComponent<BBHelicopterScript>().altitude, heli.GetComponent<BBHelicopterScript>().fuel, heli.name);
         return string.Format(CultureInfo.InvariantCulture,
-            "STATUS t={0:F2}: {1}; stocks: bullets {2}, missiles {3}, heat-seeking {4}, anti-soldier {5}, cluster {6}, bombs {7}; enemies left {8} (HUD {9}); scene {10}",
+            "STATUS t={0:F2}: {1}; stocks: bullets {2}, missiles {3}, heat-seeking {4}, anti-soldier {5}, cluster {6}, bombs {7}; enemies left {8} (HUD {9}); scene {10}{11}",
             Time.time, flight,
             WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.Bullets),
             WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.Missile),
@@ -68,6 +68,7 @@ public static class Program
             WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.MissileAntiSoldier),
             WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.MissileClusterBombs),
             WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.Bomb),
-            GameObject.FindGameObjectsWithTag("enemy").Length, hudEnemies == null ? "-" : hudEnemies.GetComponent<UnityEngine.UI.Text>().text, SceneManager.GetActiveScene().name);
+            GameObject.FindGameObjectsWithTag("enemy").Length, hudEnemies == null ? "-" : hudEnemies.GetComponent<UnityEngine.UI.Text>().text, SceneManager.GetActiveScene().name,
+            GameObject.Find("ButtonShowHud") == null ? "" : "; HUD hidden");
     }
 }

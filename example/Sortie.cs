@@ -69,9 +69,9 @@ public static class Sortie
     }
 
     /// <summary>The player's helicopter prefab with what its scripts need.</summary>
-    public static GameObject HeliPrefab()
+    public static GameObject HeliPrefab(string name = "PlayerHeli")
     {
-        GameObject heli = StandIn.Prefab("PlayerHeli");
+        GameObject heli = StandIn.Prefab(name);
         heli.tag = "Player";
         Rigidbody rb = heli.AddComponent<Rigidbody>();
         rb.mass = 1200f;
@@ -195,7 +195,7 @@ public static class Sortie
         hud.RadarGO.SetActive(false);
         hud.CameraDownGO = Child(root, "Camera_below", typeof(Camera));
         hud.completeHudRoot = root;
-        hud.ButtonShowHud = Child(canvas, "ButtonShowHud", typeof(Button));
+        hud.ButtonShowHud = HudButton(canvas, "ButtonShowHud", "gotButtonShowHud", "GameController");
         hud.ButtonShowHud.SetActive(false);
         hud.HUDAnim = root.AddComponent<Animator>();
         hud.SoldierCommandsOnStandAlone = Child(canvas, "SoldierCommandsOnStandAlone");
@@ -312,10 +312,9 @@ public static class Sortie
         follow.tag = "MainCamera";
         Hud();
 
-        GameObject heli = HeliPrefab();
         ExampleGameController spawner = Child(null, "ExampleGameController").AddComponent<ExampleGameController>();
         spawner.useHelicopterChoosenInHangarScene = true;
-        spawner.playerHeliPrefabList = new[] { heli, heli, heli };
+        spawner.playerHeliPrefabList = new[] { HeliPrefab("PlayerHeli0"), HeliPrefab("PlayerHeli1"), HeliPrefab("PlayerHeli2") };
         spawner.heliPlayerSpawnPoint = Child(null, "HeliSpawnPoint").transform;
 
         GameObject tankPrefab = TankPrefab();
@@ -352,8 +351,8 @@ public static class Sortie
             HudButton(canvas, b, "OnGenericButtonClick", "GameController");
     }
 
-    /// <summary>The hangar: a camera moving over three cubes, each with a HangarTrigger, and the arrow
-    /// buttons that move it while held.</summary>
+    /// <summary>The hangar: a camera moving over three cubes, each with a HangarTrigger, the arrow
+    /// buttons that move it while held and the button that takes the helicopter in view.</summary>
     public static void BuildHangar()
     {
         GameObject cam = Child(null, "HangarCamera", typeof(Camera), typeof(Rigidbody));
@@ -367,7 +366,7 @@ public static class Sortie
             Forwarder(Forwarder(Child(canvas, "Button" + side, typeof(Button)), "got" + side + "ButtonDown", "GameController", GallaDexSendMessage._EventType.ButtDown),
                 "gotStopButtonDown", "GameController", GallaDexSendMessage._EventType.buttUP);
         hangar.minMaxCamXPos = new Vector2(-10f, 10f);
-        hangar.buttGetIt = Child(null, "ButtonGetIt", typeof(Text)).GetComponent<Text>();
+        hangar.buttGetIt = HudButton(canvas, "ButtonGetIt", "gotHeliChoice", "GameController", true).transform.Find("Text").GetComponent<Text>();
         for (int i = 0; i < 3; i++)
         {
             GameObject cube = Child(null, "Cube_" + i, new Vector3(-10f + 10f * i, 0f, 0f));

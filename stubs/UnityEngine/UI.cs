@@ -7,19 +7,23 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public class UnityEvent
+    // Each clone gets its own copy, holding the listeners the original has when it is cloned.
+    public abstract class UnityEventBase { internal abstract UnityEventBase Copy(); }
+    public class UnityEvent : UnityEventBase
     {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
+        List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+        internal override UnityEventBase Copy() { UnityEvent e = (UnityEvent)MemberwiseClone(); e.listeners = new List<UnityAction>(listeners); return e; }
     }
-    public class UnityEvent<T0>
+    public class UnityEvent<T0> : UnityEventBase
     {
-        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
+        internal override UnityEventBase Copy() { UnityEvent<T0> e = (UnityEvent<T0>)MemberwiseClone(); e.listeners = new List<UnityAction<T0>>(listeners); return e; }
     }
 }
 

@@ -311,6 +311,7 @@ namespace UnityEngine
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out Object mapped) ? mapped : o;
                 case string _: return value;
+                case Events.UnityEventBase e: return e.Copy();
                 case Array a:
                     Array na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map), i);

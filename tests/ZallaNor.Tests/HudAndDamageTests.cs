@@ -137,6 +137,10 @@ public class HudAndDamageTests : GameTest
         Assert.False(hud.chatComponent.activeSelf);
         Assert.True(hud.ButtonShowHud.activeSelf);
         Assert.True(hud.HUDAnim.parameters.ContainsKey(Animator.StringToHash("Close")));
+        Run(1.1f);
+        StandIn.Click(hud.ButtonShowHud);
+        Assert.False(hud.ButtonShowHud.activeSelf);
+        Assert.True(hud.HUDAnim.parameters.ContainsKey(Animator.StringToHash("Open")));
 
         hud.PanelGetFuel.SetActive(true);
         Run(1.5f);

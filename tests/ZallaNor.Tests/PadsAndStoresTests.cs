@@ -99,6 +99,25 @@ public class PadsAndStoresTests : GameTest
     }
 
     [Fact]
+    public void WeaponsPadLandedOnTwiceGrantsOncePerClickTheSecondTime()
+    {
+        StandIn.LoadScene("Sortie");
+        Hud().CanvasBuyWeaponsPrefab = BuyCanvas();
+        GameObject pad = Pad("ShopPad", typeof(ByuWeaponsOnHeliPad));
+        StandIn.platform = RuntimePlatform.OSXPlayer;
+        for (int landing = 1; landing <= 2; landing++)
+        {
+            Run(0.5f);
+            StandIn.Click(GameObject.Find("CanvasBuyWeapons(Clone)/PanelGetTypeChoice/ButtonWatchRewarded"));
+            Assert.Equal(1000 + 500 * landing, W.getAchieveValue(R.Bullets));
+            pad.transform.position = new Vector3(50f, 0f, 0f);
+            Run(0.5f);
+            pad.transform.position = Vector3.zero;
+        }
+        NoErrors();
+    }
+
+    [Fact]
     public void Pads_OpenNothingForObjectsNotUnderThePlayer()
     {
         StandIn.LoadScene("Sortie");
@@ -177,9 +196,9 @@ public class PadsAndStoresTests : GameTest
     public void J32_HangarCameraMovesWithinBoundsAndCubeInViewIsSaved()
     {
         StandIn.LoadScene("Hangar");
-        GameObject hangar = GameObject.Find("HangarGetHeliController"), right = GameObject.Find("ButtonDX");
+        GameObject right = GameObject.Find("ButtonDX");
         Transform cam = GameObject.Find("HangarCamera").transform;
-        Text choice = GameObject.Find("ButtonGetIt").GetComponent<Text>();
+        Text choice = GameObject.Find("CanvasHangar/ButtonGetIt/Text").GetComponent<Text>();
         Run(1.1f);
         StandIn.Press(right);
         Run(0.5f);
@@ -196,7 +215,7 @@ public class PadsAndStoresTests : GameTest
         StandIn.Press(GameObject.Find("ButtonSX"));
         Run(2f);
         Assert.Equal(-10f, cam.position.x);
-        hangar.SendMessage("gotHeliChoice");
+        StandIn.Click(GameObject.Find("ButtonGetIt"));
         StandIn.Frame();
         Assert.Equal(0, PlayerPrefs.GetInt("PLAYER_HELI"));
         Assert.Equal("Sortie", SceneManager.GetActiveScene().name);
