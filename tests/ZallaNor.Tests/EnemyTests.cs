@@ -159,6 +159,20 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void TankSlotInBaseAttackModeDrivesToTheBaseTarget()
+    {
+        Player(new Vector3(100f, 20f, 0f));
+        GameObject depot = Box(new GameObject("Depot") { tag = "PlayerBaseTarget" }, 4f);
+        depot.transform.position = new Vector3(0f, 0f, 200f);
+        E slots = Slots();
+        GameObject tank = Spawn(Sortie.TankPrefab(), Vector3.zero);
+        slots.respawnSystemTank = new[] { new E.RespawnSystemTank { CurrentTankOnScene = tank, tankSpeed = 10f, attakMode = BBEnemyController.AttakMode.MovingAttakPlayerBaseStuff } };
+        Run(22f);
+        Assert.True(tank.GetComponent<BBEnemyController>().currentTarget == depot);
+        Assert.InRange(Vector3.Distance(tank.transform.position, depot.transform.position), 39f, 41f);
+    }
+
+    [Fact]
     public void J18_EnemyHeliClimbsFiresFollowsDiesAndRespawns()
     {
         Probe player = Player(new Vector3(0f, 20f, 140f), 10f);
@@ -221,6 +235,25 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void FlakShellBurstingOnItsTimerHitsThePlayerSideNotEnemies()
+    {
+        Player(new Vector3(9000f, 30f, 0f));
+        Spawn(FlakPrefab(), Vector3.zero);
+        GameObject button = Sortie.HudButton(null, "ButtonFireOnFlak", "gotButtonClick", "enemy");
+        Run(3f);
+        StandIn.Click(button);
+        Assert.All(Object.FindObjectsOfType<BulletController>(), s => Assert.Equal(BulletController.ShootType.timed, s.shootType));
+        while (GameObject.Find("FlakBurst(Clone)") == null) StandIn.Frame();
+        Vector3 at = GameObject.Find("FlakBurst(Clone)").transform.position;
+        Probe heli = Player(at + Vector3.forward * 10f, 1f), tank = Player(at - Vector3.forward * 10f, 1f);
+        tank.tag = "enemy";
+        Run(0.1f);
+        Assert.Equal(2, Object.FindObjectsOfType<BulletController>().Length); // the shells fly on: timer bursts
+        Assert.Equal(0f, tank.damage);
+        Assert.True(heli.damage > 0f);
+    }
+
+    [Fact]
     public void BulletDirectHitOnAnEnemyPartDamagesItsRoot()
     {
         Probe root = new GameObject("EnemyRoot").AddComponent<Probe>();
@@ -258,6 +291,24 @@ public class EnemyTests : GameTest
         Assert.True(squad == null);
         Assert.Equal(10f, slots.respawnSystemTroopsSoldierRifle[0].CurrentTroopsSoldierRifleOnScene.GetComponent<SGTroopGroupController>().moveingSpeed);
         NoErrors();
+    }
+
+    [Fact]
+    public void SquadKilledByOneBlastReportsOnceAndRespawnsOnce()
+    {
+        Player(new Vector3(0f, 1f, 300f));
+        E slots = Slots();
+        GameObject prefab = Squad("RifleSquad", T.SoldierRifle, 3);
+        GameObject squad = Spawn(prefab, Vector3.zero);
+        E.RespawnSystemTroopsSoldierRifle slot = new E.RespawnSystemTroopsSoldierRifle { TroopsSoldierRiflePrefab = prefab, CurrentTroopsSoldierRifleOnScene = squad, respawnAfterSeconds = 2 };
+        slots.respawnSystemTroopsSoldierRifle = new[] { slot };
+        Run(3.5f);
+        GameObject blast = Sortie.Explosion("Blast", true);
+        blast.GetComponent<ExplosionOnAir>().isToSoldierExplosion = true;
+        Spawn(blast, squad.transform.Find("Member_1").position);
+        Run(3.5f);
+        Assert.Equal(0, squad.transform.childCount);
+        Assert.Equal(2, slot.respawnTimes);
     }
 
     [Fact]

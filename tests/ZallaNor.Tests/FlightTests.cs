@@ -61,6 +61,16 @@ public class FlightTests : GameTest
     }
 
     [Fact]
+    public void StopEngineWithHeightHoldOnLetsItFall()
+    {
+        GameObject heli = FlyingHeli();
+        float y = heli.transform.position.y;
+        StandIn.Click(GameObject.Find("ButtonStopEngine"));
+        Run(10f);
+        Assert.True(heli.transform.position.y < y - 5f);
+    }
+
+    [Fact]
     public void J3_LandingButtonLandsItAndTakeOffButtonClimbsBackTo20()
     {
         StandIn.LoadScene("Sortie");

@@ -26,7 +26,7 @@ public class HudAndDamageTests : GameTest
         Run(0.1f);
         Assert.Empty(GameObject.FindGameObjectsWithTag("enemy"));
         Assert.True(Hud().PanelGameOver.activeSelf);
-        Assert.Equal("0", Hud().PanelGameOver.transform.Find("TextPoints/TextPointsValue").GetComponent<Text>().text);
+        Assert.Equal(GamePointsController.getPlayerPoints().ToString(), Hud().PanelGameOver.transform.Find("TextPoints/TextPointsValue").GetComponent<Text>().text);
         NoErrors();
     }
 
@@ -212,6 +212,22 @@ public class HudAndDamageTests : GameTest
         Assert.False(Hud().PanelGameOver.activeSelf);
         Run(1f);
         Assert.Equal(gameOver, Hud().PanelGameOver.activeSelf);
+    }
+
+    [Fact]
+    public void BoatWithRespawnsLeftHoldsOffGameOverAndKillsScoreOnThePanel()
+    {
+        GameObject heli = FlyingHeli();
+        heli.GetComponent<BBHeliDamageControl>().automaticallyRestartOnPlayerDie = false;
+        EnemiesControllerOnScene enemies = Object.FindObjectOfType<EnemiesControllerOnScene>();
+        enemies.respawnSystemTank[0].respawnTimes = 0;
+        enemies.respawnSystemBoat = new[] { new EnemiesControllerOnScene.RespawnSystemBoat() };
+        int points = GamePointsController.getPlayerPoints();
+        heli.SendMessage("gotEnemyDie", "Boat");
+        Run(4.5f);
+        Assert.False(Hud().PanelGameOver.activeSelf);
+        heli.SendMessage("ApplyDamage", 100f);
+        Assert.Equal((points + 10).ToString(), Hud().PanelGameOver.transform.Find("TextPoints/TextPointsValue").GetComponent<Text>().text);
     }
 
     [Fact]

@@ -151,6 +151,18 @@ public class WeaponTests : GameTest
         Assert.Null(GameObject.Find("Missile(Clone)"));
     }
 
+    [Theory]
+    [InlineData("ButtonShootMissileAntiSoldierOnHud", R.MissileAntiSoldier, "avaiableMissileAntiSoldier", "Your Anti Soldiers Missile are Over...")]
+    [InlineData("ButtonShootClusterBombOnHud", R.MissileClusterBombs, "avaiableMissileClusterBombs", "Your Cluster Bombs Missile are Over...")]
+    public void AntiSoldierAndClusterLaunchesTakeFromTheirOwnStock(string button, R kind, string stock, string over)
+    {
+        BBHeliMissileLauncer launcher = FlyingHeli().GetComponent<BBHeliMissileLauncer>();
+        typeof(BBHeliMissileLauncer).GetField(stock).SetValue(launcher, 1);
+        for (int i = 0; i < 2; i++) { StandIn.Click(GameObject.Find(button)); Run(0.5f); }
+        Assert.Equal(over, Info.text);
+        Assert.Equal((99, "99", 100, "100"), (W.getAchieveValue(kind), Label(button), W.getAchieveValue(R.Missile), Label("ButtonShootMissileOnHud")));
+    }
+
     [Fact]
     public void J8_MissileFliesOnItsThrustHitsTheTankAndIsGone()
     {

@@ -104,7 +104,7 @@ namespace ZallaNor
                     {
                         // Only the respawn entry whose CurrentTankOnScene is this object is
                         // updated, and the entry's attack mode, not this component's, chooses the
-                        // target tag.
+                        // target.
                         if (x.CurrentTankOnScene == this.gameObject)
                         {
                             x.CurrentActiveTankOnScene = this.gameObject;
@@ -117,6 +117,10 @@ namespace ZallaNor
                                     break;
                                 case AttakMode.MovingAttakPlayerBaseStuff:
                                     enemyTargetTag = playerBaseStuffTargetTag;
+                                    currentTarget = GetClosestObject(enemyTargetTag);
+                                    if (currentTarget)
+                                        navMesh.SetDestination(currentTarget.transform.position);
+                                    navMesh.stoppingDistance = 40;
                                     break;
                             } 
 

@@ -276,15 +276,25 @@ public class BBHeliMissileLauncer : MonoBehaviour {
 				
 			} else {
 				
-				// Every kind that is not heat seeking, anti-soldier and cluster included, spawns
-				// the prefab it was handed and takes from the basic stock.
+				// Every kind that is not heat seeking spawns the prefab it was handed and takes
+				// from the stock of its own kind.
 				GameObject go = (GameObject)Instantiate(missileToInstatiate, lp, transform.rotation);
 				GetComponent<AudioSource>().PlayOneShot (missileSound, 1/GetComponent<AudioSource>().volume);
 				
-				avaiableMissile--;
 				int a = 0;
-				WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.Missile, out a);
-				TextOnButton_ShootMissile.text = a.ToString();
+				if(missileToInstatiate == antiSoldierMissilePrefab) {
+					avaiableMissileAntiSoldier--;
+					WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.MissileAntiSoldier, out a);
+					TextOnButton_ShootMissileAntiSoldier.text = a.ToString();
+				} else if(missileToInstatiate == clusterBombMissilePrefab) {
+					avaiableMissileClusterBombs--;
+					WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.MissileClusterBombs, out a);
+					TextOnButton_ShootMissileClusterBombs.text = a.ToString();
+				} else {
+					avaiableMissile--;
+					WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.Missile, out a);
+					TextOnButton_ShootMissile.text = a.ToString();
+				}
 			
 			}
 			

@@ -172,7 +172,7 @@ namespace ZallaNor {
         }
 
         /// <summary>
-        /// Toggles the stopped state. Only stopping frees the rigidbody and shows sprite 1.
+        /// Toggles the stopped state. Only stopping frees the rigidbody, releases height hold and shows sprite 1.
         /// Restarting changes no constraints or sprites here.
         /// </summary>
         void gotStopEngine() {
@@ -182,6 +182,7 @@ namespace ZallaNor {
 
             if ( stopEngine ) {
                 GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
+                keepLastY = false;
                 if ( lightRedGreenKeepQuote ) {
 
                     lightRedGreenKeepQuote.sprite = _greenRedSprite[ 1 ];

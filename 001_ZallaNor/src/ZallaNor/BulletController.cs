@@ -140,6 +140,7 @@ namespace ZallaNor
                 explosion = Instantiate(this.explosionOnTimed, this.transform.position, Quaternion.identity) as GameObject;
             }
 
+            explosion.GetComponent<ExplosionOnAir>().explosionToPlayer = isEnemyBullet;
             Destroy(explosion, 3f);
         }
 

@@ -110,7 +110,7 @@ namespace ZallaNor {
 		{
 			controllerOnCanvasMainHeliHud.PanelGameOver.SetActive (true); 
 
-			controllerOnCanvasMainHeliHud.PanelGameOver.transform.Find ("TextPoints/TextPointsValue").GetComponent<Text> ().text ="0";
+			controllerOnCanvasMainHeliHud.PanelGameOver.transform.Find ("TextPoints/TextPointsValue").GetComponent<Text> ().text =GamePointsController.getPlayerPoints().ToString();
 		}
 
 		/// <summary>
@@ -121,6 +121,7 @@ namespace ZallaNor {
 		{
 
 			GetComponent<BBHelicopterScript>().showMessageInfo("Enemy Destroyed : " + name);
+			GamePointsController.gotEnemyKilled(name);
 
 			// The count is taken before the destroyed enemy is removed from the scene, hence the
 			// minus one below; two tagged objects means one is left, and fewer than two means none
@@ -530,6 +531,20 @@ namespace ZallaNor {
 					}
 				}	
 				
+			}
+			
+			if(ec.isRespawnSystemBoatEnambled)
+			{
+				foreach(EnemiesControllerOnScene.RespawnSystemBoat rsb in ec.respawnSystemBoat)
+				{
+					if(rsb.wantRespawnOnDestroy)
+					{
+						if(rsb.respawnTimes > 0)
+						{
+							return false;
+						}
+					}
+				}
 			}
 			
 			if(ec.isRespawnSystemTroopsSoldierBuilderEnambled)

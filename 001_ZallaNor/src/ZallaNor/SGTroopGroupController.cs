@@ -492,8 +492,7 @@ namespace ZallaNor
 
         /// <summary>
         /// Waits 3 seconds before checking, so a squad whose last member died reports only once the
-        /// list is still empty at that point. Several deaths each start their own check, and more
-        /// than one of them can report.
+        /// list is still empty at that point. Only the death that empties the list starts it.
         /// </summary>
         IEnumerator ie_GotTroopElementDie(string elemNamen)
         {
@@ -561,8 +560,8 @@ namespace ZallaNor
         {
 
 
-            this.troopChildComponentsList.Remove(_goDie);
-            StartCoroutine(ie_GotTroopElementDie(_goDie.name));
+            if (this.troopChildComponentsList.Remove(_goDie) && troopChildComponentsList.Count < 1)
+                StartCoroutine(ie_GotTroopElementDie(_goDie.name));
         }
 
         /// <summary>
