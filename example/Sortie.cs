@@ -69,7 +69,7 @@ public static class Sortie
     }
 
     /// <summary>The player's helicopter prefab with what its scripts need.</summary>
-    public static GameObject HeliPrefab(string name = "PlayerHeli")
+    public static GameObject HeliPrefab(string name)
     {
         GameObject heli = StandIn.Prefab(name);
         heli.tag = "Player";
@@ -216,9 +216,8 @@ public static class Sortie
         Child(Child(root, "ImageEnemiesBaseStuff", typeof(Image)), "TextEnemiesBaseStuff", typeof(Text));
 
         GameObject dash = Child(Child(Child(root, "dragImage"), "viewContainer"), "DashBoard");
-        GameObject gun = HudButton(dash, "Button_ShootBullet_OnHUD", "gotMachineGunShootDOWN", "Player", true);
-        gun.GetComponent<GallaDexSendMessage>().useEvent = GallaDexSendMessage._EventType.ButtDown;
-        Forwarder(gun, "gotMachineGunShootUP", "Player", GallaDexSendMessage._EventType.buttUP);
+        GameObject gun = Forwarder(Child(dash, "Button_ShootBullet_OnHUD", typeof(Button)), "gotMachineGunShootDOWN", "Player", GallaDexSendMessage._EventType.ButtDown);
+        Child(Forwarder(gun, "gotMachineGunShootUP", "Player", GallaDexSendMessage._EventType.buttUP), "Text", typeof(Text));
         HudButton(dash, "ButtonShootMissileOnHud", "MUI_Shoot", "Player", true);
         HudButton(dash, "ButtonShootMissileHeatOnHud", "MUI_ShootHeatSeeking", "Player", true);
         HudButton(dash, "ButtonShootMissileAntiSoldierOnHud", "MUI_Shoot_Antisoldier", "Player", true);
@@ -361,11 +360,11 @@ public static class Sortie
         HangarGetHeliController hangar = Child(null, "HangarGetHeliController").AddComponent<HangarGetHeliController>();
         hangar.cam = cam.transform;
         hangar.tag = "GameController";
+        hangar.minMaxCamXPos = new Vector2(-10f, 10f);
         GameObject canvas = Child(null, "CanvasHangar", typeof(Canvas));
         foreach (string side in new[] { "DX", "SX" })
             Forwarder(Forwarder(Child(canvas, "Button" + side, typeof(Button)), "got" + side + "ButtonDown", "GameController", GallaDexSendMessage._EventType.ButtDown),
                 "gotStopButtonDown", "GameController", GallaDexSendMessage._EventType.buttUP);
-        hangar.minMaxCamXPos = new Vector2(-10f, 10f);
         hangar.buttGetIt = HudButton(canvas, "ButtonGetIt", "gotHeliChoice", "GameController", true).transform.Find("Text").GetComponent<Text>();
         for (int i = 0; i < 3; i++)
         {

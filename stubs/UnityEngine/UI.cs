@@ -1,5 +1,6 @@
 // Stand-in for Unity's UI and event system (UnityEngine.UI, UnityEngine.EventSystems): state-only widgets,
-// with presses, releases and clicks delivered by StandIn.Press, Release and Click as the event system would deliver them.
+// with presses, releases and clicks delivered by StandIn.Press, Release and Click as the event system
+// would deliver them.
 using System;
 using System.Collections.Generic;
 
