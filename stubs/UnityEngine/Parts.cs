@@ -351,10 +351,15 @@ namespace UnityEngine
     }
 
     // The Android bridge: the stand-in of the Android activity logs each call and does nothing else.
+    // As in Unity, there is no Java side off Android, so creating one there throws.
     public class AndroidJavaObject : IDisposable
     {
         protected readonly string className;
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            if (Application.platform != RuntimePlatform.Android) throw new Exception("AndroidJavaObject is only available on Android");
+            this.className = className;
+        }
         public void Call(string methodName, params object[] args)
         {
             StandIn.androidCalls.Add(methodName);

@@ -71,6 +71,20 @@ public class FlightTests : GameTest
     }
 
     [Fact]
+    public void In2DHeightHoldToggledInFlightKeepsThePlane()
+    {
+        GameObject heli = FlyingHeli();
+        Script(heli).is2DGame = true;
+        RigidbodyConstraints plane = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationY;
+        for (int i = 0; i < 2; i++)
+        {
+            StandIn.Click(GameObject.Find("ButtonKeepQuote"));
+            StandIn.Frame();
+            Assert.Equal(plane, heli.GetComponent<Rigidbody>().constraints & plane);
+        }
+    }
+
+    [Fact]
     public void J3_LandingButtonLandsItAndTakeOffButtonClimbsBackTo20()
     {
         StandIn.LoadScene("Sortie");
@@ -132,6 +146,7 @@ public class FlightTests : GameTest
         StandIn.Click(GameObject.Find("ButtonAutopilot"));
         Assert.Equal(Color.green, state.color);
         Run(1f);
+        Assert.False(Script(heli).controlledByInput);
         Assert.Equal(25f, heli.transform.position.y, 1);
         Run(7f);
         Assert.False(heli.GetComponent<BBHeliAutoPilot>().goAutopilot);

@@ -8,9 +8,12 @@ public class HudAndDamageTests : GameTest
 {
     static ControllerOnCanvasMainHeliHud Hud() { return Object.FindObjectOfType<ControllerOnCanvasMainHeliHud>(); }
 
-    [Fact]
-    public void J12_DamageLowersLifeThenDeathShowsAdRemovesEnemiesAndShowsGameOver()
+    [Theory]
+    [InlineData(RuntimePlatform.Android, true)]
+    [InlineData(RuntimePlatform.LinuxPlayer, false)]
+    public void J12_DamageLowersLifeThenDeathShowsAdOnAndroidRemovesEnemiesAndShowsGameOver(RuntimePlatform platform, bool ad)
     {
+        StandIn.platform = platform;
         GameObject heli = FlyingHeli();
         BBHeliDamageControl damage = heli.GetComponent<BBHeliDamageControl>();
         damage.automaticallyRestartOnPlayerDie = false;
@@ -21,13 +24,23 @@ public class HudAndDamageTests : GameTest
 
         heli.SendMessage("ApplyDamage", 5f);
         Assert.True(damage.isDestroying);
-        Assert.Contains("ShowAD", StandIn.androidCalls);
+        Assert.Equal(ad, StandIn.androidCalls.Contains("ShowAD"));
         Assert.NotNull(GameObject.Find("HeliExplosion(Clone)"));
         Run(0.1f);
         Assert.Empty(GameObject.FindGameObjectsWithTag("enemy"));
         Assert.True(Hud().PanelGameOver.activeSelf);
         Assert.Equal(GamePointsController.getPlayerPoints().ToString(), Hud().PanelGameOver.transform.Find("TextPoints/TextPointsValue").GetComponent<Text>().text);
         NoErrors();
+    }
+
+    [Fact]
+    public void MultiplayerDamageTakesFromTheMultiplayerLife()
+    {
+        GameObject heli = FlyingHeli();
+        heli.GetComponent<BBHelicopterScript>().isMultiplayer = true;
+        heli.SendMessage("ApplyDamage", 40f);
+        Assert.Equal(60f, GameObject.Find("SliderPlayerDamage").GetComponent<Slider>().value);
+        Assert.False(heli.GetComponent<BBHeliDamageControl>().isDestroying);
     }
 
     [Fact]
@@ -76,6 +89,7 @@ public class HudAndDamageTests : GameTest
     [Fact]
     public void J12_J13_CrashKillsResetsCamerasRemovesTheHeliAndRestartsTheLevel()
     {
+        StandIn.platform = RuntimePlatform.Android;
         GameObject heli = FlyingHeli();
         BBCamerasControl cameras = heli.GetComponent<BBCamerasControl>();
         StandIn.KeyDown("C");
@@ -261,6 +275,43 @@ public class HudAndDamageTests : GameTest
         Assert.False(Hud().ButtonShowHud.activeSelf);
         Assert.False(soldier.toEnableOnActivateSoldier[0].activeSelf);
         Assert.True(soldier.MobileTouchControllInstatiated == null);
+        NoErrors();
+    }
+
+    [Fact]
+    public void SoldierSwitchedOffByItsButtonOrByCancelGivesTheHeliBackWithAnEmptySlotInItsList()
+    {
+        GameObject heli = FlyingHeli();
+        GameControlerOnHeli.SoldierOnHeliController soldier = heli.GetComponent<GameControlerOnHeli>().soldierOnHeliController;
+        soldier.toEnableOnActivateSoldier[1] = null;
+        Camera follow = GameObject.Find("SharedCameraFollow").GetComponent<Camera>();
+        GameObject button = GameObject.Find("ButtonActivateSoldier");
+        foreach (bool byCancel in new[] { false, true })
+        {
+            StandIn.Click(button);
+            Assert.False(follow.enabled);
+            if (byCancel) StandIn.Button("Cancel");
+            else StandIn.Click(button);
+            StandIn.Frame();
+            Assert.False(soldier.isSoldierActive);
+            Assert.True(follow.enabled);
+            Assert.False(soldier.toEnableOnActivateSoldier[0].activeSelf);
+            Assert.True(soldier.MobileTouchControllInstatiated == null);
+            Assert.NotNull(GameObject.Find("NewMobileControl"));
+        }
+        NoErrors();
+    }
+
+    [Fact]
+    public void CamerasSwitchPastAnEmptySlot()
+    {
+        GameObject heli = FlyingHeli();
+        GameObject[] cams = heli.GetComponent<BBCamerasControl>().Cameras;
+        cams[1] = null;
+        heli.SendMessage("MUI_changeCamera_toEnemy");
+        Assert.True(cams[0].activeSelf);
+        for (int i = 0; i < 3; i++) heli.SendMessage("MUI_changeCamera");
+        Assert.True(cams[2].activeSelf && !cams[0].activeSelf);
         NoErrors();
     }
 }

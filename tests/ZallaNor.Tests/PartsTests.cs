@@ -140,6 +140,20 @@ public class PartsTests : GameTest
     }
 
     [Fact]
+    public void RocketDamagesOnlyWhatItHitsFirst()
+    {
+        Probe first = Target("First", new Vector3(0f, 0f, 10f)).GetComponent<Probe>();
+        Probe second = Target("Second", new Vector3(0f, 0f, 16f)).GetComponent<Probe>();
+        ((GameObject)Object.Instantiate(RocketPrefab())).GetComponent<Rocket>().Activate = true;
+        Run(0.5f);
+        Assert.Equal(20f, first.got);
+        first.transform.position += Vector3.right * 20f;
+        Run(0.4f);
+        Assert.Equal(0f, second.got);
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "RocketExplosion(Clone)");
+    }
+
+    [Fact]
     public void J46_MotionHelpersSpinBobPulseFollowAndSelfDestruct()
     {
         Transform ship = Child(null, "Ship", typeof(BBShipBobble)).transform;
@@ -232,6 +246,7 @@ public class PartsTests : GameTest
         dialog.SetActive(false);
         Child(canvas, "Panel");
         GameObject host = Child(canvas, "Gift");
+        StandIn.platform = RuntimePlatform.Android;
         kind.GetField("giftDialog").SetValue(host.AddComponent(kind), dialog);
         Run(0.1f);
         Assert.Equal(new[] { startCall }, StandIn.androidCalls);

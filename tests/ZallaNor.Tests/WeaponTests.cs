@@ -139,6 +139,54 @@ public class WeaponTests : GameTest
         Assert.Equal(100, W.getAchieveValue(R.MissileHeat));
     }
 
+    [Fact]
+    public void MissilesLaunchAgainWhenTheirHudButtonsAreMissing()
+    {
+        StandIn.LoadScene("Sortie");
+        GameObject.Destroy(GameObject.Find("ButtonShootMissileOnHud"));
+        GameObject.Destroy(GameObject.Find("ButtonShootMissileHeatOnHud"));
+        Run(12f);
+        foreach (string key in new[] { "space", "v", "space", "v" }) { Press(key); Run(0.5f); }
+        Assert.Equal((98, 98), (W.getAchieveValue(R.Missile), W.getAchieveValue(R.MissileHeat)));
+        NoErrors();
+    }
+
+    public class MultiplayerProbe : MonoBehaviour
+    {
+        public string[] got;
+        void ApplyDamageMultiplayer(string[] data) { got = data; }
+    }
+
+    [Fact]
+    public void MultiplayerMissileHitSendsTheMultiplayerDamage()
+    {
+        GameObject heli = FlyingHeli();
+        heli.GetComponent<BBHelicopterScript>().isMultiplayer = true;
+        MultiplayerProbe probe = Tank().AddComponent<MultiplayerProbe>();
+        GameObject missile = LaunchAtTank(heli, "space", "Missile(Clone)");
+        Run(1.5f);
+        Assert.True(missile == null);
+        Assert.Equal(new[] { "5", "", "Tank" }, probe.got);
+        Assert.Equal(100f, Health(Tank()));
+        NoErrors();
+    }
+
+    [Fact]
+    public void ClusterShellActsOnItsFirstHitOnly()
+    {
+        GameObject heli = FlyingHeli();
+        GameObject shell = GameObject.Instantiate(heli.GetComponent<BBHeliMissileLauncer>().clusterBombMissilePrefab.GetComponent<ClusterBombController>().clusterPrefab, new Vector3(60f, 3f, 60f), Quaternion.identity);
+        shell.GetComponent<ShellExplosion>().isClusterBomb = true;
+        EnemyTests.Probe first = Box("First", new Vector3(60f, 0f, 60f), Vector3.one * 2f, "enemy").AddComponent<EnemyTests.Probe>();
+        EnemyTests.Probe second = Box("Second", new Vector3(70f, 0f, 60f), Vector3.one * 2f, "enemy").AddComponent<EnemyTests.Probe>();
+        Run(1f);
+        Assert.Equal(2f, first.damage);
+        shell.transform.position = new Vector3(70f, 3f, 60f);
+        Run(0.8f);
+        Assert.Equal(0f, second.damage);
+        Assert.Single(GameObject.FindObjectsOfType<Transform>(), t => t.name == "ClusterShellExplosion(Clone)");
+    }
+
     [Theory]
     [InlineData("n", "MissileAntiSoldier(Clone)")]
     [InlineData("m", "MissileClusterBomb(Clone)")]

@@ -97,6 +97,7 @@ namespace ZallaNor
 				{
 				foreach(var thisC in Cameras)
 				{
+					if(thisC!=null)
 					thisC.SetActive(false);
 				}
 				Cameras[0].SetActive(true);
@@ -124,8 +125,10 @@ namespace ZallaNor
 				Cameras[0].GetComponent<NewSmoothFollow>().target=this.transform;
         		foreach(var thisC in Cameras)
 				{
+				if(thisC!=null)
 				thisC.SetActive(false);
 				}
+				if(Cameras[lastUsedCamera]!=null)
 				Cameras[lastUsedCamera].SetActive(true);
 				currentCamera=lastUsedCamera;
 				usedCameraOnEnemy=false;
@@ -137,8 +140,10 @@ namespace ZallaNor
 
 				foreach(var thisC in Cameras)
 				{
+				if(thisC!=null)
 				thisC.SetActive(false);
 				}
+				if(Cameras[currentCamera]!=null)
 				Cameras[currentCamera].SetActive(true);
 				}
 

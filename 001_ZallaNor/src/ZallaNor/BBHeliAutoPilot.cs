@@ -50,6 +50,7 @@ namespace ZallaNor
                 {
                     goAutopilot = true;
                     currentTarget = _target.transform;
+                    GetComponent<BBHelicopterScript>().controlledByInput = false;
                     ImagePilotState.color = Color.green;
                 }
                 else

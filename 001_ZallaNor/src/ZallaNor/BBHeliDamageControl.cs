@@ -149,7 +149,7 @@ public class BBHeliDamageControl : MonoBehaviour {
 	
 
 	/// <summary>
-	/// Game-over sequence: shows the ad, removes every object tagged "enemy", applies the four
+	/// Game-over sequence: shows the ad on Android, removes every object tagged "enemy", applies the four
 	/// object lists, then explodes and either restarts the camera or reports death.
 	/// </summary>
 	void executeDestoy() {
@@ -219,19 +219,25 @@ public class BBHeliDamageControl : MonoBehaviour {
 		
 		
 		
-		singlePlayerLife-=dam;
-		SliderPlayerDamage.value = singlePlayerLife;
+		// In multiplayer the damage is taken from the multiplayer life, which the slider starts from.
+		float life;
+		if(GetComponent<BBHelicopterScript>().isMultiplayer) {
+			life = multiplayerLife-=dam;
+		} else {
+			life = singlePlayerLife-=dam;
+		}
+		SliderPlayerDamage.value = life;
 		
 		// Strictly below zero, so life at exactly 0 survives; isDestroying is set first so further
 		// hits are dropped.
-		if(singlePlayerLife < 0) {
+		if(life < 0) {
 			isDestroying = true;
 			executeDestoy();
 			
 		}
 
 		// Also runs after death; life under 3 shows the injured fire.
-		if(singlePlayerLife < 3)
+		if(life < 3)
 			inJuredFire.SetActive(true);
 		
 		
@@ -254,9 +260,10 @@ public class BBHeliDamageControl : MonoBehaviour {
       	// shield, and the object is removed 4.5 seconds later.
       	if(collision.relativeVelocity.magnitude > collisionFactor) {
        		isDestroying = true;
-       		// Here the camera message is sent even when automatic restart is off, and
-       		// executeDestoy may send it a second time.
-       		gameObject.SendMessage("changeCameraBeforeDIE", automaticallyRestartOnPlayerDie, SendMessageOptions.DontRequireReceiver);
+       		// Here the camera message is sent when automatic restart is off; with it on,
+       		// executeDestoy sends it.
+       		if(!automaticallyRestartOnPlayerDie)
+       			gameObject.SendMessage("changeCameraBeforeDIE", automaticallyRestartOnPlayerDie, SendMessageOptions.DontRequireReceiver);
        		executeDestoy();
        		
        		Destroy(gameObject, 4.5f);
@@ -264,10 +271,12 @@ public class BBHeliDamageControl : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only works on Android, where it calls ShowAD on the current Unity activity.
+    /// Only works on Android, where it calls ShowAD on the current Unity activity; elsewhere it
+    /// does nothing.
     /// </summary>
     public void ShowAD() {
 		print("显示广告");  
+		if(Application.platform != RuntimePlatform.Android) return;
 		using(AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 			using(AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity")) {
 				//调用Java方法  

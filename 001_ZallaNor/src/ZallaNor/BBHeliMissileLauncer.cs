@@ -259,6 +259,7 @@ public class BBHeliMissileLauncer : MonoBehaviour {
 					go.GetComponent<global::BBObjectiveFinder>().targetTag = string.Empty;
 					go.GetComponent<global::BBObjectiveFinder>().target = target.transform;
 					go.GetComponent<MissileTrajectory>().isHeatSeeking = true;
+					go.GetComponent<MissileTrajectory>().isMultiplayer = GetComponent<BBHelicopterScript>().isMultiplayer;
 					
 					// Volume scale 1/volume cancels the source volume, e.g. 0.5 becomes 2, so the
 					// clip plays near full level.
@@ -266,8 +267,10 @@ public class BBHeliMissileLauncer : MonoBehaviour {
 					avaiableMissileHeat--;
 					int a = 0;
 					WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.MissileHeat, out a);
-					// The label shows the stored count returned through a, not the local field.
-					TextOnButton_ShootMissileHeat.text = a.ToString();
+					// The label, when its HUD button exists, shows the stored count returned through
+					// a, not the local field.
+					if(TextOnButton_ShootMissileHeat)
+						TextOnButton_ShootMissileHeat.text = a.ToString();
 				} else {
 					GetComponent<BBHelicopterScript>().showMessageInfo("Not Emey Found For Heat Seeking Rockets");
 				}
@@ -279,21 +282,27 @@ public class BBHeliMissileLauncer : MonoBehaviour {
 				// Every kind that is not heat seeking spawns the prefab it was handed and takes
 				// from the stock of its own kind.
 				GameObject go = (GameObject)Instantiate(missileToInstatiate, lp, transform.rotation);
+				// The cluster bomb flies on its own controller, not a MissileTrajectory.
+				if(go.GetComponent<MissileTrajectory>())
+					go.GetComponent<MissileTrajectory>().isMultiplayer = GetComponent<BBHelicopterScript>().isMultiplayer;
 				GetComponent<AudioSource>().PlayOneShot (missileSound, 1/GetComponent<AudioSource>().volume);
 				
 				int a = 0;
 				if(missileToInstatiate == antiSoldierMissilePrefab) {
 					avaiableMissileAntiSoldier--;
 					WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.MissileAntiSoldier, out a);
-					TextOnButton_ShootMissileAntiSoldier.text = a.ToString();
+					if(TextOnButton_ShootMissileAntiSoldier)
+						TextOnButton_ShootMissileAntiSoldier.text = a.ToString();
 				} else if(missileToInstatiate == clusterBombMissilePrefab) {
 					avaiableMissileClusterBombs--;
 					WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.MissileClusterBombs, out a);
-					TextOnButton_ShootMissileClusterBombs.text = a.ToString();
+					if(TextOnButton_ShootMissileClusterBombs)
+						TextOnButton_ShootMissileClusterBombs.text = a.ToString();
 				} else {
 					avaiableMissile--;
 					WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.Missile, out a);
-					TextOnButton_ShootMissile.text = a.ToString();
+					if(TextOnButton_ShootMissile)
+						TextOnButton_ShootMissile.text = a.ToString();
 				}
 			
 			}

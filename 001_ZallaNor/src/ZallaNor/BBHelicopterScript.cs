@@ -792,6 +792,10 @@ namespace ZallaNor {
                 } else {
                     GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
                 }
+                // A 2D craft keeps its plane in both states, as MUI_keepQuote sets it.
+                if ( is2DGame ) {
+                    GetComponent<Rigidbody>().constraints |= RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationY;
+                }
 
             } else {
                 _isFlying = false;

@@ -333,8 +333,8 @@ namespace ZallaNor {
 				foreach(GameObject pos in soldierOnHeliController.toEnableOnActivateSoldier)
 				{
 					// This object is never hidden here; it stays active for standalone soldier
-					// control.
-					if(pos.name == "SoldierCommandsOnStandAlone")  //This is important! soldier control under Stand Alone instantiation
+					// control. Null entries are skipped, as on activation.
+					if(!pos || pos.name == "SoldierCommandsOnStandAlone")  //This is important! soldier control under Stand Alone instantiation
 						continue;
 					pos.SetActive(false);
 				}
@@ -443,7 +443,31 @@ namespace ZallaNor {
 					
 				}
 				else{
-					
+					// Switching off gives the helicopter back what switching on took, as Cancel does.
+					foreach(GameObject pos in GetComponent<BBCamerasControl>().Cameras)
+					{
+						if(pos.activeSelf)
+						{
+							pos.GetComponent<Camera>().enabled = true;
+							pos.GetComponent<AudioListener>().enabled = true;
+						}
+					}
+
+					foreach(GameObject pos in soldierOnHeliController.toDisableOnActivateSoldier)
+					{
+						pos.SetActive(true);
+					}
+
+					foreach(GameObject pos in soldierOnHeliController.toEnableOnActivateSoldier)
+					{
+						if(!pos || pos.name == "SoldierCommandsOnStandAlone")
+							continue;
+						pos.SetActive(false);
+					}
+
+					Destroy(soldierOnHeliController.MobileTouchControllInstatiated);
+					if(soldierOnHeliController.NewMobileControlHeli)
+						soldierOnHeliController.NewMobileControlHeli.SetActive(true);
 				}
 				
 				

@@ -12,7 +12,9 @@ namespace ZallaNor{
 		public GameObject bigExplosion;
 		[HideInInspector]
 		public string ownerName;
-		private bool isMultiplayer;
+		// Handed on by the launcher from its helicopter.
+		[HideInInspector]
+		public bool isMultiplayer;
 
 		public bool isMissileAntiSoldier;
 		[HideInInspector]

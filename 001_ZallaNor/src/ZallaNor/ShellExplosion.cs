@@ -62,6 +62,11 @@ namespace ZallaNor
         private void OnCollisionEnter(Collision collision)
         {
 
+            // Only the first contact is handled; the shell may live 2 more seconds after it.
+            if (gotHit)
+            {
+                return;
+            }
             // Any first contact ends homing, including one with an untagged obstacle.
             gotHit = true;
 
@@ -104,9 +109,10 @@ namespace ZallaNor
 
 
                 // Ignores contact with other cluster bomb pieces so they do not blow each other
-                // up.
+                // up, and such a contact does not count as the first.
                 if (goClusterBomb.name.Contains("ClusterBomb"))
                 {
+                    gotHit = false;
                     return;
                 }
 

@@ -8,6 +8,7 @@ namespace GallaDex.FPSSoldierOnHeli
 		
 		float timeout = 0 ;
 		float lifetimeout = 0;
+		bool exploded;
 		public Transform physicExplosion;
 		public TrailRenderer trail;
 		public float damage = 20.0f;
@@ -61,6 +62,10 @@ namespace GallaDex.FPSSoldierOnHeli
 			// Contacts with the player's controller are ignored so launching does not set it off.
 			if(collision.collider.name.Contains("FPSController"))
 				return;
+			// Only the first other contact counts; the rocket lives one more second after it.
+			if(exploded)
+				return;
+			exploded = true;
 
 			// Destructible objects are removed outright, with no explosion or damage.
 			if(collision.collider.tag == "destructible")
