@@ -118,6 +118,23 @@ public class PadsAndStoresTests : GameTest
     }
 
     [Fact]
+    public void WeaponsPadLeftWithoutChoosingKeepsOneCanvasThatItsButtonCloses()
+    {
+        StandIn.LoadScene("Sortie");
+        Hud().CanvasBuyWeaponsPrefab = BuyCanvas();
+        GameObject pad = Pad("ShopPad", typeof(ByuWeaponsOnHeliPad));
+        Run(0.5f);
+        pad.transform.position = new Vector3(50f, 0f, 0f);
+        Run(0.5f);
+        pad.transform.position = Vector3.zero;
+        Run(0.5f);
+        StandIn.Click(GameObject.Find("CanvasBuyWeapons(Clone)/PanelGetTypeChoice/ButtonNotWatch"));
+        Run(0.1f);
+        Assert.Null(GameObject.Find("CanvasBuyWeapons(Clone)"));
+        NoErrors();
+    }
+
+    [Fact]
     public void Pads_OpenNothingForObjectsNotUnderThePlayer()
     {
         StandIn.LoadScene("Sortie");

@@ -20,8 +20,9 @@ namespace ZallaNor {
 		}
 
 		void OnTriggerEnter(Collider other) {
-			// doingShop prevents opening several canvases while the player remains on the pad.
-			if (!doingShop && other.transform.root.tag == "Player") {
+			// doingShop prevents opening several canvases while the player remains on the pad, and
+			// canvasBuy while one left open from an earlier landing is still there.
+			if (!doingShop && !canvasBuy && other.transform.root.tag == "Player") {
 				hhud = FindObjectOfType<ControllerOnCanvasMainHeliHud> ();
 				if (hhud) {
 					Debug.Log ("**** BUY WEAPONS **** : " + other.transform.root.tag);
