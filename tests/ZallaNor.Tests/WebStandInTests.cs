@@ -82,4 +82,17 @@ public class WebStandInTests : GameTest
             NoErrors();
         });
     }
+
+    [Fact]
+    public void J41_ManualMailKeepsAmpersandPlusAndAccentsInSubjectAndBody()
+    {
+        WithStub((stub, dir) =>
+        {
+            Host().StartCoroutine(BBStaticData.sendEMailManually("pilot@example.org", "Fuel & ammo + 2 jeeps", "Città presa: 3+4 carri & più"));
+            Run(0.1f);
+            string mail = File.ReadAllText(Path.Combine(dir, "mailbox.txt"));
+            Assert.Contains("\nSubject: Fuel & ammo + 2 jeeps\n\nCittà presa: 3+4 carri & più\n", mail);
+            NoErrors();
+        });
+    }
 }

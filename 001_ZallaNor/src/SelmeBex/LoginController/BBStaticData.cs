@@ -81,7 +81,7 @@ namespace SelmeBex.LoginController
 
         /// <summary>
         /// Coroutine that stores a two-letter country code in the "countryCode" preference, or "XX"
-        /// when the request reports an error.
+        /// when the request reports an error, does not finish within 8 seconds or has no country.
         /// </summary>
         public static IEnumerator GetCountryCodeViaIP()
         {
@@ -105,7 +105,7 @@ namespace SelmeBex.LoginController
                 yield return new WaitForSeconds(0.2f);
             }
 
-            if (www.error != null)
+            if (www.error != null || !www.isDone)
             {
                 Debug.Log(www.error);
                 countryCode = "XX";
@@ -116,8 +116,8 @@ namespace SelmeBex.LoginController
             {
                 // Assumes the JSON looks like "country": "IT". The index of the word, plus 7 for
                 // the word, 1 for the quote, 1 for the colon, 1 for the space and 1 for the
-                // opening quote, gives +11, the first letter of the code.
-                countryCode = www.text.Substring(www.text.IndexOf("country") + 11, 2);
+                // opening quote, gives +11, the first letter of the code. No such word gives "XX".
+                countryCode = www.text.IndexOf("country") < 0 ? "XX" : www.text.Substring(www.text.IndexOf("country") + 11, 2);
 
                 if (countryCode.Length == 2)
                 {
@@ -190,11 +190,11 @@ namespace SelmeBex.LoginController
             // GetRequestStream and GetResponse block, so the whole request finishes on the first
             // step of the coroutine, before yield break.
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
-            string postData = "mailto=" + _mail;
-            postData += "&mailfrom=" + from;
-            postData += "&mailreplyto=" + from;
-            postData += "&mailsubject=" + to;
-            postData += "&mailmessage=" + msg;
+            string postData = "mailto=" + Uri.EscapeDataString(_mail);
+            postData += "&mailfrom=" + Uri.EscapeDataString(from);
+            postData += "&mailreplyto=" + Uri.EscapeDataString(from);
+            postData += "&mailsubject=" + Uri.EscapeDataString(to);
+            postData += "&mailmessage=" + Uri.EscapeDataString(msg);
             
             byte[] send = Encoding.ASCII.GetBytes(postData);
             req.Method = "POST";
@@ -205,8 +205,12 @@ namespace SelmeBex.LoginController
             {
                 sout.Write(send, 0, send.Length);
             }
-            HttpWebResponse res = (HttpWebResponse)req.GetResponse();
-            string result = new StreamReader(res.GetResponseStream()).ReadToEnd();
+            string result;
+            using (HttpWebResponse res = (HttpWebResponse)req.GetResponse())
+            using (StreamReader reader = new StreamReader(res.GetResponseStream()))
+            {
+                result = reader.ReadToEnd();
+            }
             Debug.Log("sendEMailManually: " + result);
 
             yield break;
