@@ -13,8 +13,8 @@ namespace ZallaNor
     {
 
         /// <summary>
-        /// When null, no helicopter is spawned by this script, and docking on a boat then has no
-        /// object to parent.
+        /// When null, no helicopter is spawned by this script, and docking on a boat then parents
+        /// the helicopter already in the scene, the object tagged "Player".
         /// </summary>
         [Header("If Null Is Supposed Heli Already In The Scene, Ignored if Use Hangar Choosen")]
         public GameObject playerHeliPrefab;
@@ -62,7 +62,7 @@ namespace ZallaNor
             }
             else
             {
-                GameObject _Player = null;
+                GameObject _Player = GameObject.FindGameObjectWithTag("Player");
                 if (playerHeliPrefab != null)
                 {
                     _Player = Instantiate(playerHeliPrefab, heliPlayerSpawnPoint.transform.position, heliPlayerSpawnPoint.transform.rotation);
