@@ -46,10 +46,13 @@ public class BBRotate : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Disables itself while off screen; the visibility callbacks still re-enable it.
+	/// Disables itself while off screen, unless ignoreRenderer is set; the visibility callbacks
+	/// still re-enable it.
 	/// </summary>
 	void OnBecameInvisible() {
-		this.enabled = false;
+		if (!ignoreRenderer) {
+			this.enabled = false;
+		}
 	}
 	void OnBecameVisible() {
 		this.enabled = true;
