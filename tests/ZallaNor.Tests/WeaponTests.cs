@@ -140,14 +140,15 @@ public class WeaponTests : GameTest
     }
 
     [Fact]
-    public void MissilesLaunchAgainWhenTheirHudButtonsAreMissing()
+    public void MissilesAndBombsLaunchAgainWhenTheirHudButtonsAreMissing()
     {
         StandIn.LoadScene("Sortie");
         GameObject.Destroy(GameObject.Find("ButtonShootMissileOnHud"));
         GameObject.Destroy(GameObject.Find("ButtonShootMissileHeatOnHud"));
+        GameObject.Destroy(GameObject.Find("ButtonShootBombOnHud"));
         Run(12f);
-        foreach (string key in new[] { "space", "v", "space", "v" }) { Press(key); Run(0.5f); }
-        Assert.Equal((98, 98), (W.getAchieveValue(R.Missile), W.getAchieveValue(R.MissileHeat)));
+        foreach (string key in new[] { "space", "v", "x", "space", "v", "x" }) { Press(key); Run(1.5f); }
+        Assert.Equal((98, 98, 98), (W.getAchieveValue(R.Missile), W.getAchieveValue(R.MissileHeat), W.getAchieveValue(R.Bomb)));
         NoErrors();
     }
 

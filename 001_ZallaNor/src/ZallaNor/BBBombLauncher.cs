@@ -94,9 +94,11 @@ namespace ZallaNor
 			        avaiableBombs--;
                 
                     int achieveValue = 0;
-                    // The HUD shows the value reported back by the store, not the local counter.
+                    // The HUD, when its button exists, shows the value reported back by the store,
+                    // not the local counter.
                     WeponsAndFeaturesController.setRemoveAchieveValue(1, WeponsAndFeaturesController.RequestValueType.Bomb, out achieveValue);
-                    TextOnButton_ShootBombs.text = achieveValue.ToString();
+                    if (TextOnButton_ShootBombs)
+                        TextOnButton_ShootBombs.text = achieveValue.ToString();
                 }
 
             }else
