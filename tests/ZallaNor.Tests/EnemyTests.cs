@@ -263,6 +263,22 @@ public class EnemyTests : GameTest
         shell.GetComponent<Rigidbody>().velocity = Vector3.forward * 50f;
         Run(1f);
         Assert.Equal(galladex.utility.BBCommonStaticData.playerBulletDamageToApplyOnHit, root.damage);
+        Assert.True(shell == null);
+        NoErrors();
+    }
+
+    [Fact]
+    public void FlakLetsGoOfATargetThatLostItsTagAndFiresByItselfOnceItIsBack()
+    {
+        Probe player = Player(new Vector3(150f, 30f, 0f));
+        FlakControllerAsEnemy flak = Spawn(FlakPrefab(), Vector3.zero).GetComponent<FlakControllerAsEnemy>();
+        Run(7f);
+        player.tag = "Untagged";
+        Run(9f);
+        Assert.True(flak.target == null);
+        player.tag = "Player";
+        while (Object.FindObjectsOfType<BulletController>().Length == 0 && Time.time < 40f) StandIn.Frame();
+        Assert.NotEmpty(Object.FindObjectsOfType<BulletController>());
         NoErrors();
     }
 
@@ -309,6 +325,33 @@ public class EnemyTests : GameTest
         Run(3.5f);
         Assert.Equal(0, squad.transform.childCount);
         Assert.Equal(2, slot.respawnTimes);
+    }
+
+    [Fact]
+    public void RifleSquadStillFiresWithTheMembersLeftWhenOneIsGoneUnreported()
+    {
+        Probe player = Player(new Vector3(0f, 1f, 60f), 6f);
+        GameObject squad = Spawn(Squad("RifleSquad", T.SoldierRifle, 2), Vector3.zero);
+        Run(1f);
+        Object.Destroy(squad.transform.Find("Member_0").gameObject);
+        Run(5.5f);
+        Assert.Equal(1f, player.damage);
+        NoErrors();
+    }
+
+    [Theory]
+    [InlineData(T.SoldierRifle)]
+    [InlineData(T.WallBuilder)]
+    public void MemberKilledBeforeItsStartDelayEndsDiesAndItsSquadReports(T type)
+    {
+        Probe player = Player(new Vector3(0f, 1f, 300f));
+        GameObject squad = Spawn(Squad("Squad", type, 1), Vector3.zero);
+        Run(1f);
+        squad.transform.Find("Member_0").SendMessage("ApplyDamage", 1f);
+        Run(3.5f);
+        Assert.Equal(0, squad.transform.childCount);
+        Assert.Equal("Squad(Clone)", player.died);
+        NoErrors();
     }
 
     [Fact]

@@ -184,14 +184,14 @@ namespace ZallaNor
 
                         break;
 
-                    // Props and untagged objects only get the visual and sound. This bullet is not
-                    // destroyed here.
+                    // Props and untagged objects only get the visual and sound.
                     case "enemyProps":
 
                         break;
 
 
                 }
+                Destroy(this.gameObject);
             }
         }
     }

@@ -55,10 +55,10 @@ namespace ZallaNor
         }
 
         /// <summary>
-        /// Fires only while the target is closer than startShootAtMeter, then re-arms itself after
-        /// a random delay between MinMaxFlaksShootRateSeconds.x and .y. CancelInvoke by name also
-        /// stops the 10 s InvokeRepeating from Start, so this leaves one pending call. With no
-        /// target it reschedules nothing, and the repeating call keeps retrying every 10 s.
+        /// Fires only while there is a target closer than startShootAtMeter, then re-arms itself
+        /// after a random delay between MinMaxFlaksShootRateSeconds.x and .y, with or without a
+        /// target. CancelInvoke by name also stops the 10 s InvokeRepeating from Start, so this
+        /// leaves one pending call.
         /// </summary>
         private void _executeAutoShoot()
         {
@@ -69,10 +69,9 @@ namespace ZallaNor
                 if(distance< startShootAtMeter)
                 StartCoroutine(executeAutoShoot());
 
-                CancelInvoke("_executeAutoShoot");
-                Invoke("_executeAutoShoot", Random.Range(MinMaxFlaksShootRateSeconds.x, MinMaxFlaksShootRateSeconds.y));
-
             }
+            CancelInvoke("_executeAutoShoot");
+            Invoke("_executeAutoShoot", Random.Range(MinMaxFlaksShootRateSeconds.x, MinMaxFlaksShootRateSeconds.y));
         }
 
         /// <summary>
@@ -91,13 +90,14 @@ namespace ZallaNor
             }
             else
             {
-            if (GetClosestObject(tagToShoot) == target.gameObject)
+                GameObject closestObj = GetClosestObject(tagToShoot);
+            if (closestObj == target.gameObject)
                 {
                     return;
                 }
                 else
                 {
-                    target = GetClosestObject(tagToShoot).transform;
+                    target = closestObj ? closestObj.transform : null;
                 }
             }
 

@@ -85,7 +85,7 @@ namespace ZallaNor
                 // seconds.
                 GameObject targetGo = Instantiate(dieRagDoll,new Vector3(transform.position.x,transform.position.y + Random.Range(0.5f , 3.5f),transform.position.z),transform.rotation) as GameObject;
                 Destroy(targetGo,20);
-                sGTroopGroupController.GotTroopElementDie(gameObject);
+                transform.root.gameObject.GetComponent<SGTroopGroupController>().GotTroopElementDie(gameObject);
                 Destroy(this.gameObject);
      	     }
    	 	}

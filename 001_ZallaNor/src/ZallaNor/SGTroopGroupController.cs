@@ -85,16 +85,20 @@ namespace ZallaNor
         void OnDrawGizmos()
 
         {
-            // Draws a red chain through the members in list order. The first segment goes from
-            // member 0 to itself, so it has zero length.
+            // Draws a red chain through the living members in list order, skipping destroyed
+            // entries. The first segment goes from the first living member to itself, so it has
+            // zero length.
             if (troopChildComponentsList.Count >1)
             {
                 Gizmos.color = Color.red;
 
-                Vector3 center = troopChildComponentsList[0].transform.position;
+                GameObject first = troopChildComponentsList.Find(go => go != null);
+                Vector3 center = first ? first.transform.position : transform.position;
 
                 for (int i = 0; i < troopChildComponentsList.Count; i++)
                 {
+                    if (troopChildComponentsList[i] == null)
+                        continue;
                     Gizmos.DrawLine(center, troopChildComponentsList[i].transform.position);
                     center = troopChildComponentsList[i].transform.position;
                 }
@@ -472,11 +476,12 @@ namespace ZallaNor
             {
                 case SGTroopGroupController.TroopControllerType.SoldierRifle:
 
-                    // Every entry must still exist and have a SoldierShooting component. Entries
-                    // that died without calling GotTroopElementDie would throw here.
+                    // Every living entry must have a SoldierShooting component. Entries that died
+                    // without calling GotTroopElementDie are skipped.
                     foreach (GameObject goMb in troopChildComponentsList)
                     {
-                        goMb.GetComponent<SoldierShooting>().remoteFire(_target, this.soldierRifleBulletDamageToApply);
+                        if (goMb != null)
+                            goMb.GetComponent<SoldierShooting>().remoteFire(_target, this.soldierRifleBulletDamageToApply);
                     }
                     break;
 

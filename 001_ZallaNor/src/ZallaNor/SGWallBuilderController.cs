@@ -42,7 +42,7 @@ namespace ZallaNor {
 			anim.Play (animIdleName);
 			yield return new WaitForSeconds (3f);
 			// Looked up only after the 3 second wait, so until then Update plays no run/idle
-			// switching and ApplyDamage would find it unset.
+			// switching. ApplyDamage looks the group up itself.
 			sGTroopGroupController = this.transform.root.gameObject.GetComponent<SGTroopGroupController> ();
 		}
 
@@ -68,6 +68,8 @@ namespace ZallaNor {
 		}
 
 		void ApplyDamage(float damage) { 
+			if (myHealt < 1)
+				return;
 
 			myHealt -= damage;
 
@@ -83,7 +85,7 @@ namespace ZallaNor {
 				}
 				GameObject obj = Instantiate (dieRagDoll,transform.position,transform.rotation);
 				Destroy (obj, 20f);
-				sGTroopGroupController.GotTroopElementDie (this.gameObject);
+				this.transform.root.gameObject.GetComponent<SGTroopGroupController> ().GotTroopElementDie (this.gameObject);
 
 				Destroy (this.gameObject);
 			} 
