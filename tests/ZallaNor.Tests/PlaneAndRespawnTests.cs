@@ -212,6 +212,35 @@ public class PlaneAndRespawnTests : GameTest
         Assert.Equal(3f, ai.speedMultiplierFactorOnKamikazeAttak);
     }
 
+    [Fact]
+    public void EnemyAtTheAvoidTriggerInThePlanesFirstSecondIsNoFault()
+    {
+        Ground();
+        BBPlaneAIController ai = Plane();
+        GameObject wingman = Box(Sortie.Child(null, "Wingman", ai.transform.TransformPoint(new Vector3(0f, 0f, 40f))), 4f, 4f, 4f);
+        wingman.tag = "enemy";
+        Run(0.5f);
+        wingman.transform.position = Vector3.zero;
+        Run(0.2f);
+        NoErrors();
+    }
+
+    [Fact]
+    public void PlaneKilledByDamageThatCrashesBeforeItIsRemovedDiesOnce()
+    {
+        Ground();
+        E ec = Sortie.Child(null, "EnemiesControllerOnScene").AddComponent<E>();
+        BBPlaneAIController ai = Plane();
+        E.RespawnSystemAIPlane slot = new E.RespawnSystemAIPlane { AIPlanePrefab = planePrefab, CurrentAIPlaneOnScene = ai.gameObject };
+        ec.respawnSystemAIPlane = new[] { slot };
+        RunUntil(() => ai.takenOff, 15f);
+        ai.SendMessage("ApplyDamage", 100f);
+        Box(Sortie.Child(null, "Hill", ai.transform.position), 40f, 40f, 40f);
+        Run(0.2f);
+        Assert.Equal(2, slot.respawnTimes);
+        NoErrors();
+    }
+
     [Theory]
     [InlineData("Untagged", false, 80f)]
     [InlineData("enemy", false, 100f)]

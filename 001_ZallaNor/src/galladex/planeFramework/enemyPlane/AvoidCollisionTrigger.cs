@@ -9,10 +9,10 @@ namespace galladex.planeFramework.enemyPlane
         BBPlaneController pc;
         BBPlaneAIController pac;
         private float startingSpeedMultip;
+        int enemiesInside;
 
         /// <summary>
-        /// The root components are cached only after 1 s. A trigger before then finds pc and pac
-        /// null.
+        /// The root components are cached only after 1 s. A trigger before then is ignored.
         /// </summary>
         IEnumerator Start()
         {
@@ -26,13 +26,16 @@ namespace galladex.planeFramework.enemyPlane
             startingSpeedMultip = pac.speedMultiplierFactorOnKamikazeAttak;
         }
         /// <summary>
-        /// Brakes while an "enemy" collider is inside. Kamikaze mode also drops the dive multiplier
-        /// to 1.
+        /// Brakes while any "enemy" collider is inside and lets go when the last one leaves.
+        /// Kamikaze mode also drops the dive multiplier to 1.
         /// </summary>
         void OnTriggerEnter(Collider other)
         {
 
             if (other.tag != "enemy")
+                return;
+            enemiesInside++;
+            if (!pac)
                 return;
             if (pac.isKamikazeMode)
             {
@@ -48,6 +51,9 @@ namespace galladex.planeFramework.enemyPlane
         void OnTriggerExit(Collider other)
         {
             if (other.tag != "enemy")
+                return;
+            enemiesInside--;
+            if (!pac || enemiesInside > 0)
                 return;
             if (pac.isKamikazeMode)
             {

@@ -51,6 +51,10 @@ namespace galladex.planeFramework.enemyPlane
                 {
                     if (useTargetFinder)
                     {
+                        if (!targetToHit)
+                        {
+                            return;
+                        }
                         // Turns a fraction of the remaining angle each step. With speed 20 and a
                         // 0.02 s fixed step, that is 0.4 of the gap per step.
                         myTransform.rotation = Quaternion.Slerp(myTransform.rotation, Quaternion.LookRotation(targetToHit.position - myTransform.position),

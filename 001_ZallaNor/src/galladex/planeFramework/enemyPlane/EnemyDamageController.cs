@@ -64,6 +64,8 @@ namespace galladex.planeFramework.enemyPlane
             life = life - damage;
             if (life < 1)
             {
+                // Set first so that a crash during the 0.3 s delay does not report the kill again.
+                isDead = true;
                 // Both the GameController and the Player are told about the kill. Either may be
                 // absent.
                 GameObject gameContrll = GameObject.FindGameObjectWithTag("GameController");
