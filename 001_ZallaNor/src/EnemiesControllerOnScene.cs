@@ -99,8 +99,7 @@ public class EnemiesControllerOnScene : MonoBehaviour {
 
 
     /// <summary>
-    /// One rifle troop group slot. Stop distance and bullet damage are applied only at start, not
-    /// to respawned groups.
+    /// One rifle troop group slot. Its settings are applied at start and to respawned groups.
     /// </summary>
     [System.Serializable]
     public class RespawnSystemTroopsSoldierRifle
@@ -391,8 +390,7 @@ public class EnemiesControllerOnScene : MonoBehaviour {
 	#endregion
 	#region TROOPSOLDIERRIFLE SYSTEM	
 	/// <summary>
-	/// Only the slots with a scene group get these values, and stop distance and bullet damage are
-	/// set only here.
+	/// Only the slots with a scene group get these values.
 	/// </summary>
 	void setTroopSSoldierRifleSystemAtStart()
 	{
@@ -434,8 +432,7 @@ public class EnemiesControllerOnScene : MonoBehaviour {
 	
 
 	/// <summary>
-	/// A respawned rifle group gets speed and shoot distance only. Its stop distance and damage
-	/// come from the prefab.
+	/// A respawned rifle group gets the slot's speed, shoot distance, stop distance and damage.
 	/// </summary>
 	IEnumerator respawnSoldierRifleTroops(RespawnSystemTroopsSoldierRifle rsoldierRifle)
 	{
@@ -448,6 +445,8 @@ public class EnemiesControllerOnScene : MonoBehaviour {
 			newSoldier.GetComponent<SGTroopGroupController>().moveingSpeed = rsoldierRifle.TroopsSoldierRifleSpeed;
 
 			newSoldier.GetComponent<SGTroopGroupController>().shootDistance = rsoldierRifle.TroopsSoldierRifleDistanceToStartShoot;
+			newSoldier.GetComponent<SGTroopGroupController>().stopAtDistance = rsoldierRifle.soldierTroopStopMoveAtDistance;
+			newSoldier.GetComponent<SGTroopGroupController>().soldierRifleBulletDamageToApply = rsoldierRifle.soldierBulletDamageToApply;
 		}
 	}
 	#endregion

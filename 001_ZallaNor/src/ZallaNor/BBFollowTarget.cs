@@ -101,6 +101,7 @@ namespace ZallaNor
 		{
 		if (wantHitTheTarget) 
 		{
+		transform.rotation = Quaternion.Slerp (transform.rotation, Quaternion.LookRotation (currentTarget.position - transform.position), rotationSpeed * Time.deltaTime);
 		transform.position += transform.forward * moveSpeed * Time.deltaTime;
 		}else
 		if (Vector3.Distance(currentTarget.position, transform.position) > maxDistance) 
@@ -134,6 +135,8 @@ namespace ZallaNor
 		/// </summary>
 		void missileLauncher()
 		{
+			if (!currentTarget)
+				return;
 			float distBetwen = Vector3.Distance (currentTarget.transform.position, transform.position);
 			if (distBetwen < distanceToShoot) 
 			{
@@ -151,6 +154,7 @@ namespace ZallaNor
             if (heliHealt < 1)
             {
                 isDestroyed = true;
+                CancelInvoke("missileLauncher");
                 Instantiate (explosionOnDestroy, transform.position, Quaternion.identity);
 
                 GameObject goInfo = GameObject.FindGameObjectWithTag("GameController");
