@@ -212,7 +212,7 @@ namespace ZallaNor {
 
         void Awake() {
             // Overrides whatever was set in the inspector, so lift math always uses 20000.
-            max_Rotor_Force = 20000f;
+            max_Rotor_Force = BBStaticVariable.heliRotorMaxForce;
             WeponsAndFeaturesController.setAchieveStartingValue();
             fuel = WeponsAndFeaturesController.getFuelValue();
 
