@@ -30,7 +30,7 @@ public class BaseStuffObjectController : MonoBehaviour {
 			isDestroyed = true;
 			//DESTROY
 			if (explosionOnDestroy) {
-				GameObject expl = Instantiate (explosionOnDestroy, this.transform.position, Quaternion.identity) as GameObject;
+				GameObject expl = Instantiate (explosionOnDestroy, this.transform.position, Quaternion.identity);
 				ParticleSystem.MainModule partMOD = expl.GetComponent<ParticleSystem> ().main;
 				partMOD.startSizeMultiplier = 10;
 				Destroy (expl, 5f);

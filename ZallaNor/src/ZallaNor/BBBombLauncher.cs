@@ -60,8 +60,7 @@ namespace ZallaNor
 
            yield return new WaitForSeconds (0.4f);
 
-            Vector3 positionT=bombLaunchPoint.transform.position;
-			GameObject bullet = (GameObject)Instantiate (bomb, positionT, transform.rotation);
+			Instantiate (bomb, bombLaunchPoint.transform.position, transform.rotation);
 			// Dividing by the source volume plays the clip at full loudness whatever the source
 			// volume is.
 			GetComponent<AudioSource> ().PlayOneShot (bombSound, 1f / GetComponent<AudioSource> ().volume);

@@ -24,7 +24,7 @@ public class BBBombTraiectory : MonoBehaviour
 			if(explosed)
 				return;
 			explosed=true;
-			GameObject clone = (GameObject) Instantiate (explosion, transform.position,Quaternion.identity);
+			GameObject clone = Instantiate (explosion, transform.position,Quaternion.identity);
 			Destroy(clone,4f);
 			collision.collider.SendMessageUpwards("ApplyDamage",damage,SendMessageOptions.DontRequireReceiver);
 
@@ -32,8 +32,8 @@ public class BBBombTraiectory : MonoBehaviour
 			// receive.
 			if(collision.gameObject.tag==objectDestructibleTag)
 			{
-			GameObject cloneSmoke = (GameObject) Instantiate (smoke, collision.gameObject.transform.position, Quaternion.identity);
-			GameObject cloneBig = (GameObject) Instantiate (bigExplosion, collision.gameObject.transform.position, Quaternion.identity);
+			GameObject cloneSmoke = Instantiate (smoke, collision.gameObject.transform.position, Quaternion.identity);
+			GameObject cloneBig = Instantiate (bigExplosion, collision.gameObject.transform.position, Quaternion.identity);
 			Destroy (cloneSmoke,5f);
 			Destroy (cloneBig,5f);
 			Destroy(collision.gameObject);

@@ -52,7 +52,7 @@ namespace ZallaNor
 				}
 				
 				_NSF = Cameras [0].GetComponent<NewSmoothFollow> ();
-				_NSF.target = this.gameObject.transform;
+				_NSF.target = this.transform;
 								
 				Cameras[0].SetActive (true);
 				cameraFollowStartPos = Cameras[0].transform.position;

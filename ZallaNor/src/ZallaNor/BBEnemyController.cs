@@ -189,7 +189,7 @@ namespace ZallaNor
 
 					RotateTowards (currentTarget.transform);
 					//... MissileLaunch
-					GameObject missile = (GameObject)Instantiate (missilePrefab, missileLaunchingPoint.position, transform.rotation);
+					GameObject missile = Instantiate (missilePrefab, missileLaunchingPoint.position, transform.rotation);
 					// Base-attack missiles get the base target tag; in other modes the tag the
 					// prefab carries is kept.
 					switch (attakMode)
@@ -345,7 +345,7 @@ namespace ZallaNor
 			if (myHealt < 1) 
 			{
 			destroing=true;
-			GameObject expl = (GameObject)Instantiate (explosionOnDestroy, transform.position, Quaternion.identity);
+			GameObject expl = Instantiate (explosionOnDestroy, transform.position, Quaternion.identity);
 			Destroy (expl, 5f);
 
                 GameObject goInfo = GameObject.FindGameObjectWithTag("GameController");
@@ -361,7 +361,7 @@ namespace ZallaNor
                 }
 
                 GetComponent<AudioSource> ().PlayOneShot (onDieExplosionSound);
-			GameObject smokeEffect = (GameObject)Instantiate(smokeEffectParticle,transform.position,smokeEffectParticle.transform.rotation);
+			GameObject smokeEffect = Instantiate(smokeEffectParticle,transform.position,smokeEffectParticle.transform.rotation);
 
 			if (destroyedTank != null)
 			{	

@@ -90,7 +90,7 @@ namespace ZallaNor
 		{
 		//... main rotor
 		main_Rotor_GameObject.transform.rotation = transform.rotation * Quaternion.Euler (-90f, 0f + rotor_Rotation, 0f);
-		rotor_Rotation += 500f * (Time.deltaTime);
+		rotor_Rotation += 500f * Time.deltaTime;
 		//... tail rotor
 		tail_Rotor_GameObject.transform.rotation = transform.rotation * Quaternion.Euler (tail_Rotor_Rotation, 0f, 0f);
 		tail_Rotor_Rotation += 250f * Time.deltaTime;
@@ -121,7 +121,7 @@ namespace ZallaNor
 		{
 		//... main rotor
 		main_Rotor_GameObject.transform.rotation = transform.rotation * Quaternion.Euler (-90f, 0f + rotor_Rotation, 0f);
-		rotor_Rotation += 500f * (Time.deltaTime);
+		rotor_Rotation += 500f * Time.deltaTime;
 		//... tail
 		tail_Rotor_GameObject.transform.rotation = transform.rotation * Quaternion.Euler (tail_Rotor_Rotation, 0f, 0f);
 		tail_Rotor_Rotation += 250f * Time.deltaTime;
@@ -137,10 +137,10 @@ namespace ZallaNor
 		{
 			if (!currentTarget)
 				return;
-			float distBetwen = Vector3.Distance (currentTarget.transform.position, transform.position);
+			float distBetwen = Vector3.Distance (currentTarget.position, transform.position);
 			if (distBetwen < distanceToShoot) 
 			{
-				GameObject missile = (GameObject)Instantiate (missilePrefab, missileLaunchingPoint.position, transform.rotation);
+				Instantiate (missilePrefab, missileLaunchingPoint.position, transform.rotation);
 			}
 		}
 		void ApplyDamage(float damage)

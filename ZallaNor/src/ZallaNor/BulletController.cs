@@ -105,7 +105,7 @@ namespace ZallaNor
         #region automatic explode if has target and is close
         void autoExplode()
         {
-            GameObject explosion = Instantiate(this.explosionOnTimed, this.transform.position, Quaternion.identity) as GameObject;
+            GameObject explosion = Instantiate(this.explosionOnTimed, this.transform.position, Quaternion.identity);
 
             // Must be set before the explosion's Start runs on a later frame. This makes it damage
             // Player-tagged objects instead of enemies.
@@ -137,7 +137,7 @@ namespace ZallaNor
             }
             else
             {
-                explosion = Instantiate(this.explosionOnTimed, this.transform.position, Quaternion.identity) as GameObject;
+                explosion = Instantiate(this.explosionOnTimed, this.transform.position, Quaternion.identity);
             }
 
             explosion.GetComponent<ExplosionOnAir>().explosionToPlayer = isEnemyBullet;
@@ -159,7 +159,7 @@ namespace ZallaNor
                 }
 
                 // On a homing hit, any damage comes only from the explosionOnHit prefab.
-                GameObject explosion = Instantiate(this.explosionOnHit, this.transform.position, Quaternion.identity) as GameObject;
+                GameObject explosion = Instantiate(this.explosionOnHit, this.transform.position, Quaternion.identity);
 
                 Destroy(explosion, 3f);
 
@@ -169,7 +169,7 @@ namespace ZallaNor
             else
             {
 
-                GameObject explosion = Instantiate(this.explosionOnHit, this.transform.position, Quaternion.identity) as GameObject;
+                GameObject explosion = Instantiate(this.explosionOnHit, this.transform.position, Quaternion.identity);
 
                 Destroy(explosion, 3f);
                 GetComponent<AudioSource>().PlayOneShot(explosionSound);

@@ -33,7 +33,7 @@ namespace ZallaNor {
 		}
 
 		IEnumerator executeBuyWeapons() {
-			canvasBuy = Instantiate (hhud.CanvasBuyWeaponsPrefab) as GameObject;
+			canvasBuy = Instantiate (hhud.CanvasBuyWeaponsPrefab);
 			allToogleTypeList = canvasBuy.GetComponentsInChildren<Toggle> ();
 			// Must follow the toggle lookup, as labels are appended to the found toggles.
 			setToggleTypeLabels ();
@@ -61,7 +61,7 @@ namespace ZallaNor {
 		void setStuffType() {
 			// Bullets is the default when no toggle is on; if several are on, the last one in
 			// hierarchy order wins.
-			global::UnityAdvertisingController.GetStuffType type = UnityAdvertisingController.GetStuffType.bullets;
+			UnityAdvertisingController.GetStuffType type = UnityAdvertisingController.GetStuffType.bullets;
 			foreach (Toggle tog in allToogleTypeList) {
 				switch (tog.name) {
 				case "ToggleBombs":

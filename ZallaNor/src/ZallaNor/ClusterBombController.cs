@@ -48,7 +48,7 @@ namespace ZallaNor {
 			if (numberOfCluster > 0) {
 				int index = Random.Range (0, instatiatePositions.Length);
 				
-				GameObject go = Instantiate (clusterPrefab, instatiatePositions [index].position, this.transform.rotation) as GameObject;
+				GameObject go = Instantiate (clusterPrefab, instatiatePositions [index].position, this.transform.rotation);
 				go.GetComponent<ShellExplosion> ().isClusterBomb = true;
 				go.GetComponent<Rigidbody> ().mass = 100;
 			} else {

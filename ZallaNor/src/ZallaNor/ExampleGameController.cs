@@ -38,14 +38,14 @@ namespace ZallaNor
                 GameObject _Player = null;// your helicopter GameObject
                 // The stored index is used unchecked. It must be within playerHeliPrefabList, and
                 // the list must hold at least one entry for the fallback.
-                if ((PlayerPrefs.HasKey("PLAYER_HELI")))
+                if (PlayerPrefs.HasKey("PLAYER_HELI"))
                 {
-                    _Player = Instantiate(playerHeliPrefabList[PlayerPrefs.GetInt("PLAYER_HELI")], heliPlayerSpawnPoint.transform.position, heliPlayerSpawnPoint.transform.rotation);
+                    _Player = Instantiate(playerHeliPrefabList[PlayerPrefs.GetInt("PLAYER_HELI")], heliPlayerSpawnPoint.position, heliPlayerSpawnPoint.rotation);
                 }
                 else
                 {
 
-                    _Player = Instantiate(playerHeliPrefabList[0], heliPlayerSpawnPoint.transform.position, heliPlayerSpawnPoint.transform.rotation);
+                    _Player = Instantiate(playerHeliPrefabList[0], heliPlayerSpawnPoint.position, heliPlayerSpawnPoint.rotation);
                 }
 
                 // Waits for the end of the frame before parenting, so the newly created helicopter
@@ -65,7 +65,7 @@ namespace ZallaNor
                 GameObject _Player = GameObject.FindGameObjectWithTag("Player");
                 if (playerHeliPrefab != null)
                 {
-                    _Player = Instantiate(playerHeliPrefab, heliPlayerSpawnPoint.transform.position, heliPlayerSpawnPoint.transform.rotation);
+                    _Player = Instantiate(playerHeliPrefab, heliPlayerSpawnPoint.position, heliPlayerSpawnPoint.rotation);
                     // A fixed one-second pause, only when a prefab was spawned, before the boat
                     // docking step runs.
                     yield return new WaitForSeconds(1);

@@ -91,7 +91,7 @@ namespace ZallaNor{
 			// In multiplayer, damage travels as a string array: damage, owner, and the root name
 			// of the object hit.
 			if(isMultiplayer) {
-				GameObject expl = Instantiate(explosion, contact.point, Quaternion.identity) as GameObject;
+				GameObject expl = Instantiate(explosion, contact.point, Quaternion.identity);
 				Destroy (expl, 3);
 				string [] dataString = new string[3];
 				dataString[0] = damage.ToString() ;
@@ -103,7 +103,7 @@ namespace ZallaNor{
 				if(!isMissileAntiSoldier){
 					if(explosion)
 					{
-						GameObject go =(GameObject) Instantiate(explosion, contact.point, Quaternion.identity) ;
+						GameObject go = Instantiate(explosion, contact.point, Quaternion.identity) ;
 						ExplosionOnAir currentEA = go.GetComponent<ExplosionOnAir>();
 						if(currentEA)
 						{
@@ -135,8 +135,8 @@ namespace ZallaNor{
 								Destroy(collision.gameObject);
 								}
 								else{
-									GameObject smoke_to_destroy = Instantiate(smoke, collision.gameObject.transform.position, Quaternion.identity) as GameObject;
-									GameObject bigExplosion_to_destroy = Instantiate(bigExplosion, collision.gameObject.transform.position, Quaternion.identity) as GameObject;
+									GameObject smoke_to_destroy = Instantiate(smoke, collision.gameObject.transform.position, Quaternion.identity);
+									GameObject bigExplosion_to_destroy = Instantiate(bigExplosion, collision.gameObject.transform.position, Quaternion.identity);
 									
 									Destroy(smoke_to_destroy, 10);
 									Destroy(bigExplosion_to_destroy, 10);
@@ -145,7 +145,7 @@ namespace ZallaNor{
 							}			
 				}
 				else{				    
-                        GameObject go = Instantiate(explosion, contact.point, Quaternion.identity) as GameObject;
+                        GameObject go = Instantiate(explosion, contact.point, Quaternion.identity);
                         ExplosionOnAir currentEA = go.GetComponent<ExplosionOnAir>();
                         currentEA.isToSoldierExplosion = true;
                 	

@@ -330,7 +330,7 @@ namespace ZallaNor
 
                             if (!currentTarget)
                             {
-                                GameObject go = (GameObject)GameObject.FindGameObjectWithTag("Player");
+                                GameObject go = GameObject.FindGameObjectWithTag("Player");
                                 if (go)
                                 {
                                     currentTarget = go.transform;
@@ -366,7 +366,7 @@ namespace ZallaNor
 
                             if (!currentTarget)
                             {
-                                GameObject go = (GameObject)GameObject.FindGameObjectWithTag("Player");
+                                GameObject go = GameObject.FindGameObjectWithTag("Player");
                                 if (go)
                                 {
                                     currentTarget = go.transform;
@@ -511,14 +511,14 @@ namespace ZallaNor
                 {
 
                     case SGTroopGroupController.TroopControllerType.SoldierRifle:
-                        GameObject goGameController = (GameObject)GameObject.FindGameObjectWithTag("GameController");
+                        GameObject goGameController = GameObject.FindGameObjectWithTag("GameController");
                         if (goGameController)
                         {
                             // Sent by name with DontRequireReceiver, so a receiver without
                             // gotEnemyDie is skipped quietly.
                             GameObject.FindGameObjectWithTag("GameController").SendMessage("gotEnemyDie", this.gameObject.name, SendMessageOptions.DontRequireReceiver);
                         }
-                        GameObject goPlayer = (GameObject)GameObject.FindGameObjectWithTag("Player");
+                        GameObject goPlayer = GameObject.FindGameObjectWithTag("Player");
                         if (goPlayer)
                         {
                             goPlayer.SendMessage("gotEnemyDie", this.gameObject.name, SendMessageOptions.DontRequireReceiver);
@@ -531,12 +531,12 @@ namespace ZallaNor
 
                         break;
                     case SGTroopGroupController.TroopControllerType.WallBuilder:
-                        GameObject goGameController2 = (GameObject)GameObject.FindGameObjectWithTag("GameController");
+                        GameObject goGameController2 = GameObject.FindGameObjectWithTag("GameController");
                         if (goGameController2)
                         {
                             GameObject.FindGameObjectWithTag("GameController").SendMessage("gotEnemyDie", this.gameObject.name, SendMessageOptions.DontRequireReceiver);
                         }
-                        GameObject goPlayer2 = (GameObject)GameObject.FindGameObjectWithTag("Player");
+                        GameObject goPlayer2 = GameObject.FindGameObjectWithTag("Player");
                         if (goPlayer2)
                         {
                             goPlayer2.SendMessage("gotEnemyDie", this.gameObject.name, SendMessageOptions.DontRequireReceiver);

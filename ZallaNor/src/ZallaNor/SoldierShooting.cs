@@ -45,7 +45,7 @@ namespace ZallaNor
 
 			// Requires a child named shellPoint and tilts it up 30 degrees on X. Any Y or Z
 			// rotation it had is reset to zero.
-			this.transform.Find("shellPoint").transform.eulerAngles = new Vector3(newAngle,0,0);
+			this.transform.Find("shellPoint").eulerAngles = new Vector3(newAngle,0,0);
 		}
 
 		void Update () 
@@ -57,7 +57,7 @@ namespace ZallaNor
 		{
 			// The shell spawns at m_FireTransform with no launch force. ShellExplosion alone moves
 			// it toward the target.
-			GameObject go= (GameObject)Instantiate (m_Shell,m_FireTransform.position,m_FireTransform.rotation);
+			GameObject go= Instantiate (m_Shell,m_FireTransform.position,m_FireTransform.rotation);
 			go.GetComponent<ShellExplosion> ()._target = target;
 			go.GetComponent<ShellExplosion>().m_Damage = dam;
 		}

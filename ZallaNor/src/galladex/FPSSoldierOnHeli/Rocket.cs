@@ -75,8 +75,8 @@ namespace GallaDex.FPSSoldierOnHeli
 			else {
 				ContactPoint contact = collision.contacts[0];
 			
-				GameObject explosion = (GameObject)Instantiate(physicExplosion.gameObject, contact.point, Quaternion.identity);
-				Destroy(explosion.gameObject, 1);
+				GameObject explosion = Instantiate(physicExplosion.gameObject, contact.point, Quaternion.identity);
+				Destroy(explosion, 1);
 				collision.collider.SendMessageUpwards("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
 			}
 

@@ -28,7 +28,7 @@ namespace GallaDex.FPSSoldierOnHeli
 		// Use this for initialization
 		void Start () {
 			// The loaded rocket waits as a hidden, frozen child until fired.
-			Transform newrocket =  Instantiate(rocket, RocketRespawn.position , RocketRespawn.rotation) as Transform;
+			Transform newrocket =  Instantiate(rocket, RocketRespawn.position , RocketRespawn.rotation);
 			newrocket.parent = _RocketLauncher;
 			newrocket.GetComponent<MeshRenderer>().enabled =false;
 			newrocket.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
@@ -90,7 +90,7 @@ namespace GallaDex.FPSSoldierOnHeli
 			{
 				rpgreload1 = 0;
 				rpgmode = 0;
-				Transform newrocket =  Instantiate(rocket, RocketRespawn.position , RocketRespawn.rotation) as Transform;
+				Transform newrocket =  Instantiate(rocket, RocketRespawn.position , RocketRespawn.rotation);
 			newrocket.parent = _RocketLauncher;
 			
 				Reload();
@@ -104,7 +104,7 @@ namespace GallaDex.FPSSoldierOnHeli
 			
 			if(gameObject.activeSelf)
 			{
-				Transform newrocket =  Instantiate(rocket, RocketRespawn.position , RocketRespawn.rotation) as Transform;
+				Transform newrocket =  Instantiate(rocket, RocketRespawn.position , RocketRespawn.rotation);
 				newrocket.parent = _RocketLauncher;
 				newrocket.GetComponent<MeshRenderer>().enabled =false;
 			newrocket.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;

@@ -139,12 +139,11 @@ namespace galladex.utility{
 
 	public static bool _fileExists(string fileName){
 
-		bool result = (false);
 		if(File.Exists(Application.persistentDataPath + "/"+fileName)){
 			return true;
 		}
 
-		return result;
+		return false;
 	}
 
 	}

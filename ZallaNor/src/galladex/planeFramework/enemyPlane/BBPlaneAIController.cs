@@ -289,7 +289,7 @@ namespace galladex.planeFramework.enemyPlane
             // Cleared before yielding so the next FixedUpdate cannot start a second launch.
             canShoot = false;
             yield return new WaitForEndOfFrame();
-            GameObject bomb = Instantiate(roketsOnBoardList[idx], roketsOnBoardList[idx].transform.position, roketsOnBoardList[idx].transform.rotation) as GameObject;
+            GameObject bomb = Instantiate(roketsOnBoardList[idx], roketsOnBoardList[idx].transform.position, roketsOnBoardList[idx].transform.rotation);
 
             bomb.SetActive(true);
             BombController bc = bomb.GetComponent<BombController>();
@@ -301,16 +301,16 @@ namespace galladex.planeFramework.enemyPlane
             bool factorToCheckUseFinder = false;
             switch (launchAimErrorFactor)
             {
-                case (LaunchAimErrorFactor.Low):
+                case LaunchAimErrorFactor.Low:
                     if (errorFactor >= 2)
                         factorToCheckUseFinder = true;
  
                     break;
-                case (LaunchAimErrorFactor.Medium):
+                case LaunchAimErrorFactor.Medium:
                     if (errorFactor >= 5)
                         factorToCheckUseFinder = true;
                     break;
-                case (LaunchAimErrorFactor.High):
+                case LaunchAimErrorFactor.High:
                     if (errorFactor >= 8)
                         factorToCheckUseFinder = true;
                     break;

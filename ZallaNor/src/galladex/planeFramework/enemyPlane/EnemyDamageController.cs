@@ -137,7 +137,7 @@ namespace galladex.planeFramework.enemyPlane
             {
                 if (this.GetComponent<BBPlaneController>().WayPointCircuitGo.gameObject)
                 {
-                    Destroy(this.GetComponent<BBPlaneController>().WayPointCircuitGo.gameObject);
+                    Destroy(this.GetComponent<BBPlaneController>().WayPointCircuitGo);
 
                 }
                 if (this.GetComponent<BBPlaneController>().targetCiquit.gameObject)
@@ -147,7 +147,7 @@ namespace galladex.planeFramework.enemyPlane
                 }
                 if (this.GetComponent<BBPlaneController>().Runway.gameObject)
                 {
-                    Destroy(this.GetComponent<BBPlaneController>().Runway.gameObject);
+                    Destroy(this.GetComponent<BBPlaneController>().Runway);
 
                 }
                 enemiesControllerOnScene.gotAIPlaneDestroied(this.gameObject);
