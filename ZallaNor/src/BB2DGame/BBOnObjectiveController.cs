@@ -29,11 +29,11 @@ public class BBOnObjectiveController : MonoBehaviour {
 		canvas.enabled = true;
 		goUp = true;
 
-		Text tenhs = GameObject.FindGameObjectWithTag("Player").transform.Find("Canvas/TextPointsOnPlayer").GetComponent<Text>();
+		Text playerPointsText = GameObject.FindGameObjectWithTag("Player").transform.Find("Canvas/TextPointsOnPlayer").GetComponent<Text>();
 		// The player's label must hold a plain integer, or int.Parse throws.
-		int valuePoint = int.Parse(tenhs.text);
+		int valuePoint = int.Parse(playerPointsText.text);
 		valuePoint+=pointsValue;
-		tenhs.text = valuePoint.ToString();
+		playerPointsText.text = valuePoint.ToString();
 	}
 	
 	// Update is called once per frame

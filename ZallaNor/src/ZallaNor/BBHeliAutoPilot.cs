@@ -154,9 +154,9 @@ namespace ZallaNor
                 bool excluded = false;
                 if (excludeTargetContains != null)
                 {
-                    foreach (string DD in excludeTargetContains)
+                    foreach (string excludedPart in excludeTargetContains)
                     {
-                        if (go.name.Contains(DD))
+                        if (go.name.Contains(excludedPart))
                         {
                             excluded = true;
                         }

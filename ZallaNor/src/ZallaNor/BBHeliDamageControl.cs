@@ -131,10 +131,10 @@ public class BBHeliDamageControl : MonoBehaviour {
 
 		// Without this HUD object SliderPlayerDamage stays unset, and ApplyDamage will fail when
 		// it writes to it.
-		GameObject ob = GameObject.Find("SliderPlayerDamage");
-		if(ob) {
+		GameObject sliderGO = GameObject.Find("SliderPlayerDamage");
+		if(sliderGO) {
 			print("singlePlayerLife >>>>>>>>>>>> : " + singlePlayerLife);
-			SliderPlayerDamage = ob.GetComponent<Slider>();
+			SliderPlayerDamage = sliderGO.GetComponent<Slider>();
 			if(GetComponent<BBHelicopterScript>().isMultiplayer) {
 				SliderPlayerDamage.value = multiplayerLife;
 			} else {
@@ -187,7 +187,7 @@ public class BBHeliDamageControl : MonoBehaviour {
 		
 		if(selfExplosion != null) {
 			GameObject ps
-				 = (GameObject)Instantiate(selfExplosion, transform.position, Quaternion.identity);
+				 = Instantiate(selfExplosion, transform.position, Quaternion.identity);
 			var main = ps.GetComponent<ParticleSystem>().main;
 			// Scales the explosion particles up tenfold so they read at helicopter size.
 			main.startSizeMultiplier = 10f;

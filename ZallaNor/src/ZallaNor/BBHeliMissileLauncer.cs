@@ -55,33 +55,33 @@ public class BBHeliMissileLauncer : MonoBehaviour {
 		// Stocks come from WeponsAndFeaturesController; a HUD label is looked up only when its
 		// button exists in the scene.
 		avaiableMissile = WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.Missile);
-		GameObject om = GameObject.Find("ButtonShootMissileOnHud");
-		if(om) {
-			TextOnButton_ShootMissile = om.transform.Find("Text").GetComponent<Text>();
+		GameObject hudButton = GameObject.Find("ButtonShootMissileOnHud");
+		if(hudButton) {
+			TextOnButton_ShootMissile = hudButton.transform.Find("Text").GetComponent<Text>();
 			TextOnButton_ShootMissile.text = avaiableMissile.ToString();
 		}
 		
 		
 		avaiableMissileHeat = WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.MissileHeat);
-		om = GameObject.Find("ButtonShootMissileHeatOnHud");
-		if(om) {
-			TextOnButton_ShootMissileHeat = om.transform.Find("Text").GetComponent<Text>();
+		hudButton = GameObject.Find("ButtonShootMissileHeatOnHud");
+		if(hudButton) {
+			TextOnButton_ShootMissileHeat = hudButton.transform.Find("Text").GetComponent<Text>();
 			TextOnButton_ShootMissileHeat.text = avaiableMissileHeat.ToString();
 		}
 		
 		
 		avaiableMissileAntiSoldier = WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.MissileAntiSoldier);
-		om = GameObject.Find("ButtonShootMissileAntiSoldierOnHud");
-		if(om) {
-			TextOnButton_ShootMissileAntiSoldier = om.transform.Find("Text").GetComponent<Text>();
+		hudButton = GameObject.Find("ButtonShootMissileAntiSoldierOnHud");
+		if(hudButton) {
+			TextOnButton_ShootMissileAntiSoldier = hudButton.transform.Find("Text").GetComponent<Text>();
 			TextOnButton_ShootMissileAntiSoldier.text = avaiableMissileAntiSoldier.ToString();
 		}
 		
 		
 		avaiableMissileClusterBombs = WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.MissileClusterBombs);
-		om = GameObject.Find("ButtonShootClusterBombOnHud");
-		if(om) {
-			TextOnButton_ShootMissileClusterBombs = om.transform.Find("Text").GetComponent<Text>();
+		hudButton = GameObject.Find("ButtonShootClusterBombOnHud");
+		if(hudButton) {
+			TextOnButton_ShootMissileClusterBombs = hudButton.transform.Find("Text").GetComponent<Text>();
 			TextOnButton_ShootMissileClusterBombs.text = avaiableMissileClusterBombs.ToString();
 		}
 		
@@ -241,7 +241,7 @@ public class BBHeliMissileLauncer : MonoBehaviour {
 		if(is2DGame) {
 			// The 2D branch always spawns the basic missile with launch point 1's rotation and
 			// deducts no stock.
-			GameObject mi = (GameObject)Instantiate(missile, lp, missileLaunchPoint_1.transform.rotation);
+			GameObject mi = Instantiate(missile, lp, missileLaunchPoint_1.transform.rotation);
 			mi.GetComponent<MissileTrajectory>().autodestroySec = 0.9f;
 			mi.GetComponent<MissileTrajectory>().is2DGame = true;
 		} else {
@@ -253,11 +253,11 @@ public class BBHeliMissileLauncer : MonoBehaviour {
 				
 				GameObject target = GetClosestObject("enemy");
 				if(target != null) {
-					GameObject go = (GameObject)Instantiate(missileToInstatiate, lp, transform.rotation);
+					GameObject go = Instantiate(missileToInstatiate, lp, transform.rotation);
 					// The tag is cleared so the finder keeps the target assigned below instead of
 					// searching by tag.
-					go.GetComponent<global::BBObjectiveFinder>().targetTag = string.Empty;
-					go.GetComponent<global::BBObjectiveFinder>().target = target.transform;
+					go.GetComponent<BBObjectiveFinder>().targetTag = string.Empty;
+					go.GetComponent<BBObjectiveFinder>().target = target.transform;
 					go.GetComponent<MissileTrajectory>().isHeatSeeking = true;
 					go.GetComponent<MissileTrajectory>().isMultiplayer = GetComponent<BBHelicopterScript>().isMultiplayer;
 					
@@ -265,12 +265,12 @@ public class BBHeliMissileLauncer : MonoBehaviour {
 					// clip plays near full level.
 					GetComponent<AudioSource>().PlayOneShot (missileSound, 1/GetComponent<AudioSource>().volume);
 					avaiableMissileHeat--;
-					int a = 0;
-					WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.MissileHeat, out a);
+					int achieveValue = 0;
+					WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.MissileHeat, out achieveValue);
 					// The label, when its HUD button exists, shows the stored count returned through
-					// a, not the local field.
+					// achieveValue, not the local field.
 					if(TextOnButton_ShootMissileHeat)
-						TextOnButton_ShootMissileHeat.text = a.ToString();
+						TextOnButton_ShootMissileHeat.text = achieveValue.ToString();
 				} else {
 					GetComponent<BBHelicopterScript>().showMessageInfo("Not Emey Found For Heat Seeking Rockets");
 				}
@@ -281,28 +281,28 @@ public class BBHeliMissileLauncer : MonoBehaviour {
 				
 				// Every kind that is not heat seeking spawns the prefab it was handed and takes
 				// from the stock of its own kind.
-				GameObject go = (GameObject)Instantiate(missileToInstatiate, lp, transform.rotation);
+				GameObject go = Instantiate(missileToInstatiate, lp, transform.rotation);
 				// The cluster bomb flies on its own controller, not a MissileTrajectory.
 				if(go.GetComponent<MissileTrajectory>())
 					go.GetComponent<MissileTrajectory>().isMultiplayer = GetComponent<BBHelicopterScript>().isMultiplayer;
 				GetComponent<AudioSource>().PlayOneShot (missileSound, 1/GetComponent<AudioSource>().volume);
 				
-				int a = 0;
+				int achieveValue = 0;
 				if(missileToInstatiate == antiSoldierMissilePrefab) {
 					avaiableMissileAntiSoldier--;
-					WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.MissileAntiSoldier, out a);
+					WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.MissileAntiSoldier, out achieveValue);
 					if(TextOnButton_ShootMissileAntiSoldier)
-						TextOnButton_ShootMissileAntiSoldier.text = a.ToString();
+						TextOnButton_ShootMissileAntiSoldier.text = achieveValue.ToString();
 				} else if(missileToInstatiate == clusterBombMissilePrefab) {
 					avaiableMissileClusterBombs--;
-					WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.MissileClusterBombs, out a);
+					WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.MissileClusterBombs, out achieveValue);
 					if(TextOnButton_ShootMissileClusterBombs)
-						TextOnButton_ShootMissileClusterBombs.text = a.ToString();
+						TextOnButton_ShootMissileClusterBombs.text = achieveValue.ToString();
 				} else {
 					avaiableMissile--;
-					WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.Missile, out a);
+					WeponsAndFeaturesController.setRemoveAchieveValue (1, WeponsAndFeaturesController.RequestValueType.Missile, out achieveValue);
 					if(TextOnButton_ShootMissile)
-						TextOnButton_ShootMissile.text = a.ToString();
+						TextOnButton_ShootMissile.text = achieveValue.ToString();
 				}
 			
 			}

@@ -55,9 +55,9 @@ public class BBHeliWeapons : MonoBehaviour {
 		emitterParticle.Stop();
 		
 		avaiableBullets = WeponsAndFeaturesController.getAchieveValue(WeponsAndFeaturesController.RequestValueType.Bullets);
-		GameObject om = GameObject.Find("Button_ShootBullet_OnHUD");
-		if(om) {
-			TextOnButton_ShootBullet = om.transform.Find("Text").GetComponent<Text>();
+		GameObject hudButton = GameObject.Find("Button_ShootBullet_OnHUD");
+		if(hudButton) {
+			TextOnButton_ShootBullet = hudButton.transform.Find("Text").GetComponent<Text>();
 			TextOnButton_ShootBullet.text = avaiableBullets.ToString();
 		}
 	}
@@ -74,10 +74,10 @@ public class BBHeliWeapons : MonoBehaviour {
 					weapon_Fire_Timer = 0;
 					
 					avaiableBullets--;
-					int rv = 0;
-					WeponsAndFeaturesController.setRemoveAchieveValue(1, WeponsAndFeaturesController.RequestValueType.Bullets, out rv);
+					int achieveValue = 0;
+					WeponsAndFeaturesController.setRemoveAchieveValue(1, WeponsAndFeaturesController.RequestValueType.Bullets, out achieveValue);
 					if(TextOnButton_ShootBullet) {
-						TextOnButton_ShootBullet.text = rv.ToString();
+						TextOnButton_ShootBullet.text = achieveValue.ToString();
 					}
 					
 					if(!gun_Emitter_Object.GetComponent<AudioSource>().isPlaying) {
@@ -96,7 +96,7 @@ public class BBHeliWeapons : MonoBehaviour {
 						
 						} else {
 						
-							GameObject go = (GameObject)Instantiate(bullet_Impact_Prefab, hit.point, Quaternion.LookRotation(hit.normal));
+							GameObject go = Instantiate(bullet_Impact_Prefab, hit.point, Quaternion.LookRotation(hit.normal));
 							Destroy(go, 2);
 							hit.collider.SendMessageUpwards("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
 						

@@ -950,23 +950,23 @@ namespace ZallaNor {
         /// </summary>
         private void setLandTakeOffButtons() {
 
-            GameObject landing = GameObject.Find( "ButtonLanding" );
-            if ( landing ) {
+            GameObject button = GameObject.Find( "ButtonLanding" );
+            if ( button ) {
 
-                ButtonLanding = landing.GetComponent<Button>();
+                ButtonLanding = button.GetComponent<Button>();
                 ButtonLanding.interactable = false;
-                messButtonLanding = landing.GetComponent<SelmeBex.GameManagement.GallaDexSendMessage>();
+                messButtonLanding = button.GetComponent<SelmeBex.GameManagement.GallaDexSendMessage>();
 
 
             }
 
-            landing = GameObject.Find( "ButtonTakeOff" );
-            if ( landing ) {
+            button = GameObject.Find( "ButtonTakeOff" );
+            if ( button ) {
 
-                ButtonTakeOff = landing.GetComponent<Button>();
+                ButtonTakeOff = button.GetComponent<Button>();
                 ButtonTakeOff.interactable = true;
 
-                messButtonTakeOff = landing.GetComponent<SelmeBex.GameManagement.GallaDexSendMessage>();
+                messButtonTakeOff = button.GetComponent<SelmeBex.GameManagement.GallaDexSendMessage>();
 
 
             }

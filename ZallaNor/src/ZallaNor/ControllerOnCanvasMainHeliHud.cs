@@ -146,14 +146,14 @@ namespace ZallaNor {
 
                 case "ButtonGetFuelViewRewarded":
                     {
-                        RefuelController findR = FindObjectOfType<RefuelController>();
-                        if (findR)
+                        RefuelController refuelController = FindObjectOfType<RefuelController>();
+                        if (refuelController)
                         {
                             // Both fuel buttons stay disabled while the refuel runs; nothing here
                             // enables them again.
                             _go.GetComponent<Button>().interactable = false;
                             PanelGetFuel.transform.Find("ButtonExitOnGetFuel").GetComponent<Button>().interactable = false;
-                            StartCoroutine(findR.executeRefuel());
+                            StartCoroutine(refuelController.executeRefuel());
                         }
                     }
                     break;

@@ -112,7 +112,7 @@ namespace ZallaNor
         {
             switch (_go.name)
             {
-                case ("ButtonFireOnFlak"):
+                case "ButtonFireOnFlak":
                     if (canShoot)
                     {
                         StartCoroutine(setBulletsData());
@@ -146,10 +146,10 @@ namespace ZallaNor
                 recoilAniList[i].speed = 5;
             }
 
-            GameObject check = GetClosestObject(tagToShoot);
-            if (check)
+            GameObject closestObj = GetClosestObject(tagToShoot);
+            if (closestObj)
             {
-                target = check.transform;
+                target = closestObj.transform;
             }
 
             // Both loops begin after 5 s: retarget every 1 s, shoot check every 10 s until
@@ -192,12 +192,12 @@ namespace ZallaNor
             // The int overload gives 0 to 9. Only 0 selects OnFirstImpact, so 9 volleys in 10 are
             // timed.
             int randomFactorBetwenTimedShootOrNot = Random.Range(0, 10);
-            bool factorcheck = randomFactorBetwenTimedShootOrNot > 0 ? true:false;
+            bool isTimedShoot = randomFactorBetwenTimedShootOrNot > 0 ? true:false;
 
             for (int i = 0; i < shootDataContainer.Length; i++)
             {
                 //if randomFactorBetwenTimedShootOrNot istrue then destroy at x seconds orr at first impact
-                shootDataContainer[i].shootType = factorcheck? BulletController.ShootType.timed: BulletController.ShootType.direct;
+                shootDataContainer[i].shootType = isTimedShoot? BulletController.ShootType.timed: BulletController.ShootType.direct;
               
                 shootDataContainer[i].bulletSpeed =  _speed;
                 shootDataContainer[i].ifShootTimedExplodeAtSeconds = shootTimedSeconds;
@@ -274,7 +274,7 @@ namespace ZallaNor
             {
                 // Each barrel spawns at its spawn point's pose and is pushed along that pose's
                 // forward.
-                GameObject bullet = Instantiate(projectile, projecticleSpawnList[i].position, projecticleSpawnList[i].rotation) as GameObject;
+                GameObject bullet = Instantiate(projectile, projecticleSpawnList[i].position, projecticleSpawnList[i].rotation);
                 bullet.GetComponent<BulletController>().shootType = shootDataContainer[i].shootType;
                 bullet.GetComponent<BulletController>().isEnemyBullet = true;
                 bullet.GetComponent<BulletController>().shootTypeTimedSeconds = shootDataContainer[i].ifShootTimedExplodeAtSeconds;
@@ -378,7 +378,7 @@ namespace ZallaNor
 
                 if (explosionOnDestroyed)
                 {
-                    GameObject effect = Instantiate(explosionOnDestroyed, transform.position, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(explosionOnDestroyed, transform.position, Quaternion.identity);
                     Destroy(effect, 5);
                 }
 

@@ -258,14 +258,14 @@ namespace ZallaNor {
 
 				// With the soldier feature off, both lists are destroyed, not just hidden, so they
 				// cannot be toggled back later.
-				foreach(GameObject pos in soldierOnHeliController.toDisableOnActivateSoldier)
+				foreach(GameObject item in soldierOnHeliController.toDisableOnActivateSoldier)
 				{
-					Destroy(pos);
+					Destroy(item);
 				}
 				
-				foreach(GameObject posx in soldierOnHeliController.toEnableOnActivateSoldier)
+				foreach(GameObject item in soldierOnHeliController.toEnableOnActivateSoldier)
 				{
-					Destroy(posx);
+					Destroy(item);
 				}
 			}
 
@@ -273,7 +273,7 @@ namespace ZallaNor {
             // arriving earlier find it null.
             if (!controllerOnCanvasMainHeliHud)
             {
-                controllerOnCanvasMainHeliHud = FindObjectOfType<ControllerOnCanvasMainHeliHud>(); ;
+                controllerOnCanvasMainHeliHud = FindObjectOfType<ControllerOnCanvasMainHeliHud>();
             }
 		}
 		
@@ -315,28 +315,28 @@ namespace ZallaNor {
                 soldierOnHeliController.isSoldierActive = false;
 				// Only the active helicopter camera gets its camera and listener back, so one
 				// AudioListener stays on.
-				foreach(GameObject pos in GetComponent<BBCamerasControl>().Cameras)
+				foreach(GameObject cameraGO in GetComponent<BBCamerasControl>().Cameras)
 				{
-					if(pos.activeSelf)
+					if(cameraGO.activeSelf)
 					{
-						pos.GetComponent<Camera>().enabled = true;
-						pos.GetComponent<AudioListener>().enabled = true;
+						cameraGO.GetComponent<Camera>().enabled = true;
+						cameraGO.GetComponent<AudioListener>().enabled = true;
 					}
 				}
 
 
-				foreach(GameObject pos in soldierOnHeliController.toDisableOnActivateSoldier)
+				foreach(GameObject item in soldierOnHeliController.toDisableOnActivateSoldier)
 				{
-					pos.SetActive(true);
+					item.SetActive(true);
 				}
 				
-				foreach(GameObject pos in soldierOnHeliController.toEnableOnActivateSoldier)
+				foreach(GameObject item in soldierOnHeliController.toEnableOnActivateSoldier)
 				{
 					// This object is never hidden here; it stays active for standalone soldier
 					// control. Null entries are skipped, as on activation.
-					if(!pos || pos.name == "SoldierCommandsOnStandAlone")  //This is important! soldier control under Stand Alone instantiation
+					if(!item || item.name == "SoldierCommandsOnStandAlone")  //This is important! soldier control under Stand Alone instantiation
 						continue;
-					pos.SetActive(false);
+					item.SetActive(false);
 				}
 
 				Destroy(soldierOnHeliController.MobileTouchControllInstatiated);
@@ -407,28 +407,28 @@ namespace ZallaNor {
 				{
 					// Helicopter cameras and listeners are turned off so the soldier's camera
 					// takes over without a second listener.
-					foreach(GameObject pos in GetComponent<BBCamerasControl>().Cameras)
+					foreach(GameObject cameraGO in GetComponent<BBCamerasControl>().Cameras)
 					{
-						if(pos.activeSelf)
+						if(cameraGO.activeSelf)
 						{
-							pos.GetComponent<Camera>().enabled = false;
-							pos.GetComponent<AudioListener>().enabled = false;
+							cameraGO.GetComponent<Camera>().enabled = false;
+							cameraGO.GetComponent<AudioListener>().enabled = false;
 						}
 					}
 					
-					foreach(GameObject pos in soldierOnHeliController.toDisableOnActivateSoldier)
+					foreach(GameObject item in soldierOnHeliController.toDisableOnActivateSoldier)
 					{
-						pos.SetActive(false);
+						item.SetActive(false);
 					}
 					
-					foreach(GameObject pos in soldierOnHeliController.toEnableOnActivateSoldier)
+					foreach(GameObject item in soldierOnHeliController.toEnableOnActivateSoldier)
 					{
 						// Entries in this list can be null, which is why it is checked before use.
-						if(pos) //This is special for Soldier Controll in Stand alone!
+						if(item) //This is special for Soldier Controll in Stand alone!
 						{
-							if(pos.name == "SoldierCommandsOnStandAlone")  //This is important! soldier control under Stand Alone instantiation
+							if(item.name == "SoldierCommandsOnStandAlone")  //This is important! soldier control under Stand Alone instantiation
 								continue;
-							pos.SetActive(true);
+							item.SetActive(true);
 						}
 					}
 
@@ -438,31 +438,31 @@ namespace ZallaNor {
 					
 					// A fresh touch control is made on each activation; the one from before was
 					// destroyed on exit.
-					soldierOnHeliController.MobileTouchControllInstatiated = Instantiate(soldierOnHeliController.MobileTouchControllPrefab) as GameObject;
+					soldierOnHeliController.MobileTouchControllInstatiated = Instantiate(soldierOnHeliController.MobileTouchControllPrefab);
 
 					
 				}
 				else{
 					// Switching off gives the helicopter back what switching on took, as Cancel does.
-					foreach(GameObject pos in GetComponent<BBCamerasControl>().Cameras)
+					foreach(GameObject cameraGO in GetComponent<BBCamerasControl>().Cameras)
 					{
-						if(pos.activeSelf)
+						if(cameraGO.activeSelf)
 						{
-							pos.GetComponent<Camera>().enabled = true;
-							pos.GetComponent<AudioListener>().enabled = true;
+							cameraGO.GetComponent<Camera>().enabled = true;
+							cameraGO.GetComponent<AudioListener>().enabled = true;
 						}
 					}
 
-					foreach(GameObject pos in soldierOnHeliController.toDisableOnActivateSoldier)
+					foreach(GameObject item in soldierOnHeliController.toDisableOnActivateSoldier)
 					{
-						pos.SetActive(true);
+						item.SetActive(true);
 					}
 
-					foreach(GameObject pos in soldierOnHeliController.toEnableOnActivateSoldier)
+					foreach(GameObject item in soldierOnHeliController.toEnableOnActivateSoldier)
 					{
-						if(!pos || pos.name == "SoldierCommandsOnStandAlone")
+						if(!item || item.name == "SoldierCommandsOnStandAlone")
 							continue;
-						pos.SetActive(false);
+						item.SetActive(false);
 					}
 
 					Destroy(soldierOnHeliController.MobileTouchControllInstatiated);

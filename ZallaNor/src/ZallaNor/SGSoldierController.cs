@@ -83,8 +83,8 @@ namespace ZallaNor
 
                 // The ragdoll appears 0.5 to 3.5 units above the soldier and is removed after 20
                 // seconds.
-                GameObject targetGo = Instantiate(dieRagDoll,new Vector3(transform.position.x,transform.position.y + Random.Range(0.5f , 3.5f),transform.position.z),transform.rotation) as GameObject;
-                Destroy(targetGo,20);
+                GameObject ragDoll = Instantiate(dieRagDoll,new Vector3(transform.position.x,transform.position.y + Random.Range(0.5f , 3.5f),transform.position.z),transform.rotation);
+                Destroy(ragDoll,20);
                 transform.root.gameObject.GetComponent<SGTroopGroupController>().GotTroopElementDie(gameObject);
                 Destroy(this.gameObject);
      	     }

@@ -44,15 +44,15 @@ namespace SelmeBex.LoginController
             // so -1234 gives "-1234" with no group separators.
             if (value < 10)
             {
-                result = string.Format("{0:0}", value) + string.Empty;
+                result = string.Format("{0:0}", value);
             }
             else
             {
                 // Adds culture group separators, so 12345.6 gives "12,346" in an English culture.
-                result = string.Format("{0:0,0}", value) + string.Empty;
+                result = string.Format("{0:0,0}", value);
             }
 
-            return result.ToString();
+            return result;
         }
 
         /// <summary>
@@ -180,7 +180,7 @@ namespace SelmeBex.LoginController
         public static IEnumerator sendEMailManually(string _mail, string subject, string body)
         {
             string from = "game-maker@mailer.example";
-            string to = subject;
+            string mailSubject = subject;
             string msg = body;
             
 
@@ -193,7 +193,7 @@ namespace SelmeBex.LoginController
             string postData = "mailto=" + Uri.EscapeDataString(_mail);
             postData += "&mailfrom=" + Uri.EscapeDataString(from);
             postData += "&mailreplyto=" + Uri.EscapeDataString(from);
-            postData += "&mailsubject=" + Uri.EscapeDataString(to);
+            postData += "&mailsubject=" + Uri.EscapeDataString(mailSubject);
             postData += "&mailmessage=" + Uri.EscapeDataString(msg);
             
             byte[] send = Encoding.ASCII.GetBytes(postData);

@@ -42,11 +42,11 @@ namespace galladex.planeFramework.enemyPlane {
 						float distance = (transform.position - col.transform.position).magnitude;
 						// Distance is to the collider's pivot, so a large collider whose pivot
 						// lies outside the radius can give a negative factor.
-						float enemyDamage = 1 - (distance / radiusImpact);
+						float damageFactor = 1 - (distance / radiusImpact);
 
 						// Sent upwards so a script on a parent of the hit collider receives the
 						// damage.
-						col.gameObject.SendMessageUpwards ("ApplyDamage", damage * enemyDamage, SendMessageOptions.DontRequireReceiver);
+						col.gameObject.SendMessageUpwards ("ApplyDamage", damage * damageFactor, SendMessageOptions.DontRequireReceiver);
 					}
 				}
 
@@ -61,11 +61,11 @@ namespace galladex.planeFramework.enemyPlane {
 				foreach (Collider col in objs) {
 					if (!col.tag.Equals ("Player") && !col.tag.Equals ("enemy")) {
 						float distance = (transform.position - col.transform.position).magnitude;
-						float enemyDamage = 1 - (distance / radiusImpact);
+						float damageFactor = 1 - (distance / radiusImpact);
 						// Hits worth 1 or less are dropped, e.g. damage 20 needs distance under 19
 						// of 20.
-						if (damage * enemyDamage > 1) {
-							col.gameObject.SendMessage ("ApplyDamage", damage * enemyDamage, SendMessageOptions.DontRequireReceiver);
+						if (damage * damageFactor > 1) {
+							col.gameObject.SendMessage ("ApplyDamage", damage * damageFactor, SendMessageOptions.DontRequireReceiver);
 						}
 					}
 				}
@@ -80,9 +80,9 @@ namespace galladex.planeFramework.enemyPlane {
 				foreach (Collider col in objs) {
 					if (col.tag == TAGTOManage) {
 						float distance = (transform.position - col.transform.position).magnitude;
-						float enemyDamage = 1 - (distance / radiusImpact);
-						if (damage * enemyDamage > 1) {
-							col.gameObject.SendMessage ("ApplyDamage", damage * enemyDamage, SendMessageOptions.DontRequireReceiver);
+						float damageFactor = 1 - (distance / radiusImpact);
+						if (damage * damageFactor > 1) {
+							col.gameObject.SendMessage ("ApplyDamage", damage * damageFactor, SendMessageOptions.DontRequireReceiver);
 						}
 					}
 				}
